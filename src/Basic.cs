@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// A broadcast callback with no arguments.
+/// </summary>
+public delegate void Basic();

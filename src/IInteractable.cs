@@ -1,0 +1,10 @@
+public interface IInteractable
+{
+    string category { get; set; }
+
+    void DoNothing();
+    public string GetInteractType()
+    {
+        return category;
+    }
+}

@@ -1,0 +1,87 @@
+using WelnoLia;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ResetMenu : MonoBehaviour
+{
+    string combatSceneName = "WaveCombatScene";
+    public GameObject inGameMenu;
+
+    public bool paused = false;
+
+    void Update()
+    {
+        ScanMenuActivate();
+    }
+
+    public void Exit()
+    {
+        Application.Quit();
+    }
+
+    public void Restart()
+    {
+        SceneManager.LoadScene(combatSceneName);
+    }
+
+    public void Resume()
+    {
+        // Order matters: pause flag first, then the menu follows it, then time scale follows it.
+        TogglePause();
+        ToggleMenu();
+        PauseResumeTime();
+    }
+
+    public void MainMenu()
+    {
+    }
+
+    private void PauseResumeTime()
+    {
+         // A timeScale of 0 stops Time.deltaTime-driven movement and timers, but Update still runs
+         // so Escape and Z keep working.
+         if(paused == true)
+         {
+             Time.timeScale = 0f;
+         }
+         else
+         {
+             Time.timeScale = 1f;
+         }
+    }
+
+    private void ToggleMenu()
+    {
+        inGameMenu.SetActive(paused);
+    }
+
+    private void TogglePause()
+    {
+        // Once the game is over the flag no longer flips, so Escape and Z cannot hide the menu or
+        // restart time.
+        if(WaveMaster.staticWaveMaster.gameActive == true)
+        {
+            paused = !paused;
+        }
+    }
+
+    private void ScanMenuActivate()
+    {
+        if (Input.GetKeyUp(KeyCode.Escape))
+        {
+            TogglePause();
+            ToggleMenu();
+            PauseResumeTime();
+        }
+
+        if (Input.GetKeyUp(KeyCode.Z))
+        {
+            Resume();
+        }
+
+        if (Input.GetKeyUp(KeyCode.X))
+        {
+            Exit();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A broadcast callback that takes a GameObject, such as the one that died.
+/// </summary>
+public delegate void passGameObject(GameObject sendObject);
+  //  End of revision  20260424

@@ -1,0 +1,7 @@
+//  Utility return
+using UnityEngine;
+
+/// <summary>
+/// A broadcast callback that carries a single string.
+/// </summary>
+public delegate void passString(string sendString);
