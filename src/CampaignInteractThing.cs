@@ -34,7 +34,7 @@ public abstract class CampaignInteractThing : MonoBehaviour
         if (playerNearby && Input.GetKeyDown(KeyCode.E))
         {
             UnityEngine.Debug.Log("E key pressed, ScanEntry thinking...");
-            if (Master.Scale == SCALE.SPACE)
+            if (Master.Scale == Master.GameScale.Space)
             {
                 UnityEngine.Debug.Log("Scale is space...");
                 // Relies on this object's name being the planetsList key; any other name throws

@@ -1,4 +1,3 @@
-using MovementAI;
 using UnityEngine;
 
 /// <summary>

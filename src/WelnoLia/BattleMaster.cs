@@ -251,7 +251,7 @@ namespace WelnoLia{
                     }
 
                     //if not dead, spawn there
-                    if (squad.positions[ii].trooperStatus == SquadPosition.TrooperStatus.Active)
+                    if (squad.positions[ii].trooperStatus == SquadPosition.Status.Active)
                     {
                         GameObject soldier = Instantiate(debugHostilePrefab, spot, new Quaternion());
 
@@ -326,7 +326,7 @@ namespace WelnoLia{
             {
                 SceneControl.playerEncounter.outcome = Encounter.EncounterOutcome.Withdraw;
             }
-            if (SceneControl.playerEncounter.outcome != Encounter.EncounterOutcome.Pending)
+            if (SceneControl.playerEncounter.outcome != Encounter.EncounterOutcome.Unresolved)
             {
                 SceneControl.PrepareExitCombat();
                 Debug.Log($"Exiting combat with {SceneControl.playerEncounter.outcome}");

@@ -31,7 +31,7 @@ namespace WelnoLia
         {
             // For vehicles the first child's rotation is cached so other code can read the turret
             // or body facing apart from the root.
-            if(actor.archetype == CombatEntity.EntityArchetype.vehicle)
+            if(actor.archetype == CombatEntity.EntityArchetype.Vehicle)
             {
                 independentRotate = this.gameObject.transform.GetChild(0).rotation;
             }

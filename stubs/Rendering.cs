@@ -1,0 +1,64 @@
+// Stand-in for Unity (not Unity): renderers, sprites, materials and the orthographic camera.
+// Nothing is drawn: each only holds its values.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Sprite : Object { }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+    }
+
+    public class Renderer : Component
+    {
+        bool enabledValue = true;
+        public bool enabled { get => enabledValue; set => enabledValue = value; }
+        public Material material = new Material();
+        public int sortingOrder;
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public class LineRenderer : Renderer
+    {
+        public int positionCount;
+        public float startWidth, endWidth;
+        public Color startColor, endColor;
+        readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
+        public void SetPosition(int index, Vector3 position) { points[index] = position; if (index >= positionCount) positionCount = index + 1; }
+        public Vector3 GetPosition(int index) => points.TryGetValue(index, out Vector3 p) ? p : Vector3.zero;
+    }
+
+    /// <summary>Orthographic; screen points convert through position, orthographicSize and a fixed screen size.</summary>
+    public class Camera : Behaviour
+    {
+        public const int ScreenWidth = 1280, ScreenHeight = 720;
+        public float orthographicSize = 5f;
+        public bool orthographic = true;
+
+        public static Camera main => Engine.SceneObjects().Where(o => o.activeInHierarchy)
+            .SelectMany(o => o.GetComponents<Camera>()).FirstOrDefault(c => c.enabled);
+
+        float UnitsPerPixel => 2f * orthographicSize / ScreenHeight;
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - ScreenWidth / 2f) * UnitsPerPixel, c.y + (p.y - ScreenHeight / 2f) * UnitsPerPixel, c.z + p.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) / UnitsPerPixel + ScreenWidth / 2f, (p.y - c.y) / UnitsPerPixel + ScreenHeight / 2f, p.z - c.z);
+        }
+    }
+}
