@@ -209,7 +209,7 @@ public static class Common
   {
     short absRate = (short)Mathf.Min(countIn, rate);
 
-    return (short)(countIn - absRate);
+    return absRate;
   }
 
   /// <summary>

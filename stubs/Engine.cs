@@ -15,6 +15,9 @@ namespace UnityEngine
         /// <summary>Unscaled seconds per frame: 50 frames = 1 s.</summary>
         public const float FrameStep = 0.02f;
         static readonly List<GameObject> objects = new List<GameObject>();
+        static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        /// <summary>Colliders, rigid bodies and cameras, for physics and Camera.main.</summary>
+        internal static readonly List<Component> tracked = new List<Component>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly List<Object> pendingDestroys = new List<Object>();
         internal static bool building;
@@ -27,6 +30,22 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action builder) => scenes[name] = builder;
 
+        /// <summary>Ends the running game for a new start in the same process: every object is destroyed
+        /// (with its OnDisable/OnDestroy), and time, input and physics start afresh.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject go in objects.Where(o => o.transform.parentValue == null).ToList()) DestroyNow(go);
+            objects.Clear();
+            behaviours.Clear();
+            tracked.Clear();
+            pendingDestroys.Clear();
+            pendingScene = null;
+            fixedAccumulator = 0;
+            Time.timeScale = 1f; Time.time = 0; Time.unscaledTime = 0; Time.frameCount = 0;
+            Input.Clear();
+            Physics2D.Clear();
+        }
+
         /// <summary>Marks an object (and its children) as a prefab asset: kept out of the scene, cloned by Instantiate.</summary>
         public static GameObject Prefab(GameObject go)
         {
@@ -35,6 +54,16 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) => objects.Add(go);
+        internal static void Register(Component c)
+        {
+            if (c is MonoBehaviour b) behaviours.Add(b);
+            else if (c is Collider2D || c is Rigidbody2D || c is Camera) tracked.Add(c);
+        }
+        static void Unregister(Component c)
+        {
+            if (c is MonoBehaviour b) behaviours.Remove(b);
+            else tracked.Remove(c);
+        }
         internal static IEnumerable<GameObject> Live() => objects.Where(o => !o.destroyed && !IsAsset(o)).ToList();
         internal static bool IsAsset(GameObject go)
         {
@@ -99,15 +128,11 @@ namespace UnityEngine
                     if (b.awoken && b.enabled && !b.destroyed) Call(b, "OnDisable");
         }
 
-        static List<MonoBehaviour> Running() =>
-            Live().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>())
-                .Where(b => b.enabled).ToList();
-
         static void Each(string message)
         {
-            foreach (MonoBehaviour b in Running())
+            foreach (MonoBehaviour b in behaviours.ToArray())
             {
-                if (!b.isActiveAndEnabled) continue;
+                if (b.started && (message == null || Method(b.GetType(), message) == null) || !b.isActiveAndEnabled) continue;
                 if (!b.started) { b.started = true; Call(b, "Start"); }
                 if (message != null && b.isActiveAndEnabled) Call(b, message);
             }
@@ -175,6 +200,7 @@ namespace UnityEngine
                 }
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
+                Unregister(c);
             }
             else o.destroyed = true;
         }
@@ -184,7 +210,7 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>())
                 if (b.awoken) Call(b, "OnDestroy");
-            foreach (Component c in go.components) c.destroyed = true;
+            foreach (Component c in go.components) { c.destroyed = true; Unregister(c); }
             go.destroyed = true;
             objects.Remove(go);
         }

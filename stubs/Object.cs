@@ -74,6 +74,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(t, true);
             c.owner = this;
             components.Add(c);
+            Engine.Register(c);
             return c;
         }
 

@@ -62,8 +62,10 @@ namespace UnityEngine
         static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static IEnumerable<Collider2D> Colliders() => Engine.SceneObjects().Where(o => o.activeInHierarchy)
-            .SelectMany(o => o.GetComponents<Collider2D>()).Where(c => c.enabled);
+        internal static void Clear() { ignored.Clear(); touching.Clear(); }
+
+        static IEnumerable<Collider2D> Colliders() =>
+            Engine.tracked.OfType<Collider2D>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
 
         public static void IgnoreCollision(Collider2D a, Collider2D b) => IgnoreCollision(a, b, true);
         public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore)
@@ -83,7 +85,7 @@ namespace UnityEngine
         /// <summary>One physics step: bodies move by velocity, then trigger enter/exit messages.</summary>
         internal static void Step()
         {
-            foreach (Rigidbody2D body in Engine.SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Rigidbody2D>()))
+            foreach (Rigidbody2D body in Engine.tracked.OfType<Rigidbody2D>().Where(b => b.gameObject.activeInHierarchy).ToList())
                 body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
             List<Collider2D> all = Colliders().ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();

@@ -14,9 +14,10 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        bool enabledValue = true;
-        public bool enabled { get => enabledValue; set => enabledValue = value; }
-        public Material material = new Material();
+        public bool enabled = true;
+        Material own;
+        /// <summary>This renderer's own material, as Unity makes one on first use.</summary>
+        public Material material { get => own ??= new Material(); set => own = value; }
         public int sortingOrder;
     }
 
@@ -44,8 +45,7 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public bool orthographic = true;
 
-        public static Camera main => Engine.SceneObjects().Where(o => o.activeInHierarchy)
-            .SelectMany(o => o.GetComponents<Camera>()).FirstOrDefault(c => c.enabled);
+        public static Camera main => Engine.tracked.OfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.activeInHierarchy);
 
         float UnitsPerPixel => 2f * orthographicSize / ScreenHeight;
 

@@ -37,6 +37,7 @@ namespace UnityEngine
             if (!pressed && held.Remove(key)) up.Add(key);
         }
 
+        internal static void Clear() { held.Clear(); EndFrame(); mousePosition = Vector3.zero; }
         internal static void EndFrame() { down.Clear(); up.Clear(); mouseScrollDelta = Vector2.zero; }
 
         public static KeyCode ParseKey(string name)

@@ -18,7 +18,7 @@ namespace UnityEngine.UI
     public class Slider : Behaviour
     {
         public float minValue, maxValue = 1f;
-        float current;
+        [SerializeField] float current;
         public float value { get => current; set => current = Mathf.Clamp(value, minValue, maxValue); }
     }
 
@@ -37,6 +37,7 @@ namespace TMPro
 
     public class TMP_Dropdown : Behaviour
     {
+        [System.Serializable]
         public class OptionData
         {
             public string text;
@@ -45,7 +46,7 @@ namespace TMPro
         }
 
         public List<OptionData> options = new List<OptionData>();
-        int current;
+        [SerializeField] int current;
         public int value { get => current; set => current = options.Count == 0 ? 0 : Mathf.Clamp(value, 0, options.Count - 1); }
         public void ClearOptions() { options.Clear(); current = 0; }
         public void AddOptions(List<string> texts) { foreach (string t in texts) options.Add(new OptionData(t)); }
