@@ -116,6 +116,8 @@ public class Master : MonoBehaviour
     private void FileGenesis()
     {
         SaveData genesis = new SaveData();
+        campaignMaster = new CampaignMaster();
+        campaignMaster.playerParty.armyRoster = new Roster();
         campaignMaster.CampaignGenesis();
         genesis.fileName = campaignMaster.playerCharacter.name;
         genesis.campaignMaster = campaignMaster;

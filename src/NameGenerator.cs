@@ -89,10 +89,12 @@ public static class NameGenerator
 
     /// <summary>
     /// This has to run before the first GetName call, because an empty pool is only refilled with
-    /// the suffixed or prefixed variants. Calling it twice puts every base name in the pool twice.
+    /// the suffixed or prefixed variants. Each call refills the pools with the base names alone.
     /// </summary>
     public static void SetNameLists()
     {
+        freeSystemsNames.Clear();
+        freeSettlementNames.Clear();
         foreach(string name in startingNamesSystem) freeSystemsNames.Add(name);
         foreach(string name in startingNamesSettlements) freeSettlementNames.Add(name);
     }
