@@ -182,9 +182,9 @@ public class SceneControl : MonoBehaviour
                 // index 1. For example, with regionSize 32 the planet at index 1 gets its centre
                 // at x = 16 + 64 = 80.
                 Vector3 zeroVector = new Vector3(BoardControl.regionSize / 2, BoardControl.regionSize / 2, Common.tokenRenderingLayer);
-                // IndexOf depends on the dictionary's order of values and returns -1 if the planet
-                // is not found, which would give an offset of 0.
-                float planetOffset = (new List<Planet>(Master.staticMaster.campaignMaster.activeSystem.planetsList.Values).IndexOf(Master.staticMaster.campaignMaster.activePlanet) + 1) * BoardControl.regionSize;
+                // IndexOf depends on the dictionary's order of keys. The planet is found by name,
+                // since LoadPlanet makes activePlanet a copy read from its .pln file.
+                float planetOffset = (new List<string>(Master.staticMaster.campaignMaster.activeSystem.planetsList.Keys).IndexOf(Master.staticMaster.campaignMaster.activePlanet.planetName) + 1) * BoardControl.regionSize;
                 zeroVector.x += planetOffset;
                 Master.staticMaster.playerTokenTrue.gameObject.transform.position = zeroVector;
             }

@@ -38,6 +38,8 @@ public class SettlementBrain : MonoBehaviour
         {
             List<Squad> newPartySquads = new(PrototypeChooseSquads(assignedSettlement.reserves, 0, CampaignParty.PartyObjective.Pillage));
             CampaignParty newParty = CampaignParty.ArmyGenesis(this.gameObject, newPartySquads, CampaignParty.PartyObjective.Pillage);
+            // The owner refuses a party whose name is taken, by this settlement's raiders still out.
+            if (newParty.armyRoster == null) return;
             newParty.InstantiateSelf(false);
             // The troops are taken out only after the party is built, based on what its roster
             // needs. If the settlement has too few, reserves can go negative.

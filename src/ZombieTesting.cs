@@ -16,9 +16,9 @@ public class ZombieTesting : MonoBehaviour
 
     private void SpawnHostile() {
         GameObject zombie = Instantiate(zombiePrefab);
-        zombie.Control().actor.weaponsList.Add(Indexes.weapons["t1 standard assault rifle"].Clone());
-        zombie.Control().actor.weaponsList.Add(Indexes.weapons["t1 standard pistol"].Clone());
-        zombie.Control().actor.armor = Indexes.armors["Debug Suit"].Clone();
+        zombie.Control().actor.weaponsList.Add(Indexes.weapons["Assault Rifle"].Clone());
+        zombie.Control().actor.weaponsList.Add(Indexes.weapons["Pistol"].Clone());
+        zombie.Control().actor.armor = Indexes.armors["Medium Combat Suit"].Clone();
         zombie.Control().actor.factionOwnerName = "enemyFaction";
         zombie.Control().actor.Initialize();
         zombie.Control().actor.primaryWeapon = zombie.Control().actor.weaponsList[0];

@@ -15,7 +15,10 @@ namespace UnityEngine
         /// <summary>Unscaled seconds per frame: 50 frames = 1 s.</summary>
         public const float FrameStep = 0.02f;
         static readonly List<GameObject> objects = new List<GameObject>();
-        static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        static readonly List<MonoBehaviour> unstarted = new List<MonoBehaviour>();
+        static readonly string[] frameMessages = { "FixedUpdate", "Update", "LateUpdate" };
+        /// <summary>Per frame message, the behaviours whose class has that method, in creation order.</summary>
+        static readonly Dictionary<string, List<MonoBehaviour>> receivers = frameMessages.ToDictionary(m => m, m => new List<MonoBehaviour>());
         /// <summary>Colliders, rigid bodies and cameras, for physics and Camera.main.</summary>
         internal static readonly List<Component> tracked = new List<Component>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -36,7 +39,8 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.Where(o => o.transform.parentValue == null).ToList()) DestroyNow(go);
             objects.Clear();
-            behaviours.Clear();
+            unstarted.Clear();
+            foreach (List<MonoBehaviour> list in receivers.Values) list.Clear();
             tracked.Clear();
             pendingDestroys.Clear();
             pendingScene = null;
@@ -56,13 +60,24 @@ namespace UnityEngine
         internal static void Register(GameObject go) => objects.Add(go);
         internal static void Register(Component c)
         {
-            if (c is MonoBehaviour b) behaviours.Add(b);
+            if (c is MonoBehaviour b)
+            {
+                unstarted.Add(b);
+                foreach (string m in frameMessages) if (Method(b.GetType(), m) != null) receivers[m].Add(b);
+            }
             else if (c is Collider2D || c is Rigidbody2D || c is Camera) tracked.Add(c);
         }
         static void Unregister(Component c)
         {
-            if (c is MonoBehaviour b) behaviours.Remove(b);
-            else tracked.Remove(c);
+            if (!(c is MonoBehaviour)) tracked.Remove(c);
+        }
+
+        /// <summary>Drops destroyed objects and behaviours from the lists, once per batch of destroys.</summary>
+        static void Compact()
+        {
+            objects.RemoveAll(o => o.destroyed);
+            unstarted.RemoveAll(b => b.destroyed);
+            foreach (List<MonoBehaviour> list in receivers.Values) list.RemoveAll(b => b.destroyed);
         }
         internal static IEnumerable<GameObject> Live() => objects.Where(o => !o.destroyed && !IsAsset(o)).ToList();
         internal static bool IsAsset(GameObject go)
@@ -120,22 +135,36 @@ namespace UnityEngine
                     if (!b.destroyed && o.activeInHierarchy) Wake(b);
         }
 
-        internal static void Deactivate(GameObject go)
+        /// <summary>OnDisable down the active subtree; <paramref name="inactive"/> runs first, so that SetActive(false)
+        /// has already taken effect inside OnDisable, as in Unity.</summary>
+        internal static void Deactivate(GameObject go, Action inactive = null)
         {
-            if (building) return;
-            foreach (GameObject o in ActiveSubtree(go).ToList())
+            List<GameObject> tree = building ? new List<GameObject>() : ActiveSubtree(go).ToList();
+            inactive?.Invoke();
+            foreach (GameObject o in tree)
                 foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToList())
                     if (b.awoken && b.enabled && !b.destroyed) Call(b, "OnDisable");
         }
 
+        /// <summary>Start for the behaviours that are due it, then the message (if any) to its receivers.</summary>
         static void Each(string message)
         {
-            foreach (MonoBehaviour b in behaviours.ToArray())
+            foreach (MonoBehaviour b in unstarted.ToArray()) StartIfDue(b);
+            unstarted.RemoveAll(b => b.started || b.destroyed);
+            if (message == null) return;
+            foreach (MonoBehaviour b in receivers[message].ToArray())
             {
-                if (b.started && (message == null || Method(b.GetType(), message) == null) || !b.isActiveAndEnabled) continue;
-                if (!b.started) { b.started = true; Call(b, "Start"); }
-                if (message != null && b.isActiveAndEnabled) Call(b, message);
+                if (!b.isActiveAndEnabled) continue;
+                StartIfDue(b);
+                if (b.isActiveAndEnabled) Call(b, message);
             }
+        }
+
+        static void StartIfDue(MonoBehaviour b)
+        {
+            if (b.started || !b.isActiveAndEnabled) return;
+            b.started = true;
+            Call(b, "Start");
         }
 
         /// <summary>Sends a message (such as OnTriggerEnter2D) to the behaviours of one object.</summary>
@@ -179,6 +208,7 @@ namespace UnityEngine
                 pendingDestroys.Clear();
                 foreach (Object o in batch) DestroyNow(o);
             }
+            Compact();
         }
 
         internal static void DestroyNow(Object o)
@@ -212,7 +242,6 @@ namespace UnityEngine
                 if (b.awoken) Call(b, "OnDestroy");
             foreach (Component c in go.components) { c.destroyed = true; Unregister(c); }
             go.destroyed = true;
-            objects.Remove(go);
         }
 
         // ---------- scenes ----------
@@ -229,6 +258,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.Where(o => o.transform.parentValue == null && !o.keepOnLoad).ToList())
                 DestroyNow(go);
             pendingDestroys.Clear();
+            Compact();
             int first = objects.Count;
             building = true;
             try { builder(); }

@@ -137,7 +137,7 @@ namespace UnityEngine
         }
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
-        Quaternion Normalized()
+        internal Quaternion Normalized()
         {
             float m = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
             return m < 1e-10f ? identity : new Quaternion(x / m, y / m, z / m, w / m);

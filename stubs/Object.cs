@@ -64,8 +64,8 @@ namespace UnityEngine
         {
             if (value == activeSelfValue) return;
             bool was = activeInHierarchy;
-            if (was) Engine.Deactivate(this);
-            activeSelfValue = value;
+            if (was) Engine.Deactivate(this, () => activeSelfValue = value);
+            else activeSelfValue = value;
             if (!was && activeInHierarchy) Engine.Activate(this);
         }
 

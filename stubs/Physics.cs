@@ -75,27 +75,26 @@ namespace UnityEngine
             else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
 
-        static bool Overlap(Collider2D a, Collider2D b)
-        {
-            var (amin, amax) = a.Bounds();
-            var (bmin, bmax) = b.Bounds();
-            return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y;
-        }
-
         /// <summary>One physics step: bodies move by velocity, then trigger enter/exit messages.</summary>
         internal static void Step()
         {
             foreach (Rigidbody2D body in Engine.tracked.OfType<Rigidbody2D>().Where(b => b.gameObject.activeInHierarchy).ToList())
                 body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
             List<Collider2D> all = Colliders().ToList();
+            List<Rigidbody2D> bodies = all.Select(c => c.attachedRigidbody).ToList();
+            var boxes = all.Select(c => c.Bounds()).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
+                    // No body on either side, or one body: colliders of one Rigidbody2D never touch.
+                    if (ReferenceEquals(bodies[i], bodies[j])) continue;
+                    var (amin, amax) = boxes[i];
+                    var (bmin, bmax) = boxes[j];
+                    if (!(amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y)) continue;
                     Collider2D a = all[i], b = all[j];
                     if (a.gameObject == b.gameObject || ignored.Contains((a, b))) continue;
-                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-                    if (Overlap(a, b)) now.Add((a, b));
+                    now.Add((a, b));
                 }
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Message(pair, "OnTriggerEnter2D");
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Message(pair, "OnTriggerExit2D");

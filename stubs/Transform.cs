@@ -29,8 +29,10 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => parentValue == null ? localRotation : parentValue.rotation * localRotation;
-            set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
+            // Normalised as Unity does when a rotation is applied (a zero quaternion gives identity).
+            set => localRotation = parentValue == null ? Unit(value) : Quaternion.Inverse(parentValue.rotation) * Unit(value);
         }
+        static Quaternion Unit(Quaternion q) => Mathf.Abs(Quaternion.Dot(q, q) - 1) < 1e-5f ? q : q.Normalized();
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }

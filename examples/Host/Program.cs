@@ -136,6 +136,7 @@ public static class Host
         null => "null",
         Object u => u ? u.name : "null",
         string s => s,
+        TMP_Dropdown.OptionData o => o.text,
         System.Collections.IEnumerable e => "[" + string.Join(", ", e.Cast<object>().Take(12).Select(Describe)) + "]",
         _ => v.ToString(),
     };

@@ -124,10 +124,9 @@ namespace WelnoLia{
         void DebugSpawnMech()
         {
             Vector3 spot = playerBattleToken.transform.position;
-            // The mech spawns 0.32 to the right of the hero, so BuildHero must run first; the
-            // instance keeps the prefab's position, since this spot is never passed in.
+            // The mech spawns 0.32 to the right of the hero, so BuildHero must run first.
             spot.x += 0.32f;
-            GameObject vehicle = Instantiate(vehicles[1]);
+            GameObject vehicle = Instantiate(vehicles[1], spot, new Quaternion());
             VehicleConfig config = new VehicleConfig();
 
             //Add things
@@ -186,6 +185,7 @@ namespace WelnoLia{
             playerBattleToken.Control().actor.factionOwnerName = "player";
             playerBattleToken.Control().actor.name = Master.staticMaster.campaignMaster.playerCharacter.name;
             playerBattleToken.Control().squadPositionReference = leader;
+            playerBattleToken.Control().actor.level = Master.staticMaster.campaignMaster.playerParty.armyRoster.squadsList[0].level;
 
             //arm trooper with gear
             playerBattleToken.Control().ArmTrooper(leader.trooperLoadout);
@@ -311,8 +311,8 @@ namespace WelnoLia{
 
         void DebugCalcWinLose()
         {
-            //marker that enough enemies have been killed for victory
-            if (objectives[0].kills >= debugHostileCount)
+            //marker that enough enemies have been killed for victory; with no hostile army there is none to win
+            if (debugHostileCount > 0 && objectives[0].kills >= debugHostileCount)
             {
                 SceneControl.playerEncounter.outcome = Encounter.EncounterOutcome.TotalVictory;
             }

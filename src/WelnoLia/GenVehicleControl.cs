@@ -35,9 +35,7 @@ namespace WelnoLia
 
         void ScanForwardBackward()
         {
-            // The axis name must match the Input Manager entry spelled "Verticle"; a mismatch
-            // throws.
-            float verticle = Input.GetAxis("Verticle");
+            float verticle = Input.GetAxis("Vertical");
 
             vehicleMono.TryAccelerate();
         }

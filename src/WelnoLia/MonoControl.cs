@@ -29,9 +29,9 @@ namespace WelnoLia
         // Update is called once per frame
         void Update()
         {
-            // For vehicles the first child's rotation is cached so other code can read the turret
-            // or body facing apart from the root.
-            if(actor.archetype == CombatEntity.EntityArchetype.Vehicle)
+            // For vehicles and troopers the first child's rotation is cached so rounds leave where
+            // the turret, body or trooper's sprite faces, apart from the root.
+            if(actor.archetype == CombatEntity.EntityArchetype.Vehicle || actor.archetype == CombatEntity.EntityArchetype.Infantry)
             {
                 independentRotate = this.gameObject.transform.GetChild(0).rotation;
             }

@@ -20,9 +20,8 @@ namespace WelnoLia
         void Update()
         {
             timeDisplay.text = Time.deltaTime.ToString();
-            // GameObject.Find runs every frame, and it needs an active object named
-            // "PlayerMasterToken".
-            weaponReload.text = GameObject.Find("PlayerMasterToken").Control().GetComponent<oFireControl>().firingTimer.ToString();
+            // GameObject.Find runs every frame, and it needs an active object named "Player".
+            weaponReload.text = GameObject.Find("Player").Control().GetComponent<oFireControl>().firingTimer.ToString();
         }
     }
 }

@@ -62,6 +62,7 @@ namespace WelnoLia
             }
             void CalcStep()
             {
+                movement = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
             }
             void CalcRotate()
             {
@@ -226,11 +227,11 @@ namespace WelnoLia
                 this.gameObject.Control().carriedObject = this.gameObject.Control().interactObject;
 
                 //  Fix the rotation
-                this.gameObject.Control().interactObject.gameObject.transform.rotation = this.gameObject.transform.Find("Sprite").gameObject.transform.rotation;
+                this.gameObject.Control().interactObject.gameObject.transform.rotation = this.gameObject.transform.Find("Player Sprite").gameObject.transform.rotation;
                 //  Set the position
-                this.gameObject.Control().interactObject.gameObject.transform.position = this.gameObject.transform.Find("Sprite").gameObject.transform.Find("Object Anchor").gameObject.transform.position;
+                this.gameObject.Control().interactObject.gameObject.transform.position = this.gameObject.transform.Find("Player Sprite").gameObject.transform.Find("Object Anchor").gameObject.transform.position;
                 //  Bind the parent
-                this.gameObject.Control().interactObject.gameObject.transform.SetParent(this.gameObject.transform.Find("Sprite").gameObject.transform.Find("Object Anchor").gameObject.transform);
+                this.gameObject.Control().interactObject.gameObject.transform.SetParent(this.gameObject.transform.Find("Player Sprite").gameObject.transform.Find("Object Anchor").gameObject.transform);
                 //  Set the object status from position 0 "functional" to position 1 "portable"
                 this.gameObject.Control().interactObject.GetComponent<SupplyBox>().SetFunctional(false);
                 //  Clear interactObject

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -14,12 +15,25 @@ public abstract class SceneTest : IDisposable
 
     protected SceneTest()
     {
+        ResetGameStatics();
         Directory.CreateDirectory(SaveFolder);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveFolder);
         Console.SetOut(log);
     }
 
     protected string Log => log.ToString();
+
+    /// <summary>The game's statics that outlive a scene, as a new process starts them.</summary>
+    static void ResetGameStatics()
+    {
+        GUIMasterScript.menuState = GUIMasterScript.ActiveGUIElement.RunGame;
+        DebugCampaignTimer.counter = 0;
+        SceneControl.playerEncounter = new Encounter();
+        TacticalMode.tacticalPause = false;
+        Spawner.hits = 0;
+        typeof(TimeControl).GetField("_sliderSetting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (byte)0);
+        typeof(DebugUI).GetField("playerHits", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+    }
 
     protected void Start(string scene, int seed = 1) => Host.Start(scene, seed);
 
