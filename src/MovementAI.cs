@@ -176,13 +176,13 @@ public class MovementAI : MonoBehaviour
   /// </summary>
   private void SteerToFaceTarget()
   {
-    // Bearings 7, 9 and 11 mean the target is on the left, so the ship turns that way. 12 and 6
-    // need no turn; 1 is left uncorrected.
+    // Bearings 7, 9 and 11 mean the target is on the left, so the ship turns that way; 1, 3 and 5
+    // on the right. 12 and 6 need no turn.
     if (bearing > 6 && bearing < 12)
     {
       trueMovement.RequestSteer((-1f * stats.adjustedSteer));
     }
-    if (bearing > 1 && bearing < 6)
+    if (bearing >= 1 && bearing < 6)
     {
       trueMovement.RequestSteer((1f * stats.adjustedSteer));
     }
@@ -195,7 +195,7 @@ public class MovementAI : MonoBehaviour
     {
       trueMovement.RequestSteer((1f * stats.adjustedSteer));
     }
-    if (bearing > 1 && bearing < 6)
+    if (bearing >= 1 && bearing < 6)
     {
       trueMovement.RequestSteer((-1f * stats.adjustedSteer));
     }

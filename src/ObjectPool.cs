@@ -29,8 +29,9 @@ public class ObjectPool : MonoBehaviour
 
   public GameObject Activate()
   {
+    // UpdateCount points slotNumber at the last ready index, so a second Activate in the same frame takes the next one.
+    UpdateCount();
     Debug.Log("Activating object slot " + slotNumber.ToString());
-    // Relies on slotNumber having been set by UpdateCount to the last ready index.
     GameObject objectToActivate = readyObjects[slotNumber];
     objectToActivate.SetActive(true);
     SetActiveInPool(objectToActivate);

@@ -21,6 +21,8 @@ public class ResetMenu : MonoBehaviour
 
     public void Restart()
     {
+        // The new scene starts unpaused, whatever time scale death or the pause menu left.
+        Time.timeScale = 1f;
         SceneManager.LoadScene(combatSceneName);
     }
 
@@ -57,11 +59,15 @@ public class ResetMenu : MonoBehaviour
 
     private void TogglePause()
     {
-        // Once the game is over the flag no longer flips, so Escape and Z cannot hide the menu or
-        // restart time.
+        // Once the game is over the flag stays set, so Escape and Z cannot hide the menu or restart
+        // time.
         if(WaveMaster.staticWaveMaster.gameActive == true)
         {
             paused = !paused;
+        }
+        else
+        {
+            paused = true;
         }
     }
 
