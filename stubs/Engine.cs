@@ -28,8 +28,6 @@ namespace UnityEngine
         static float fixedAccumulator;
 
         public static string ActiveScene { get; private set; }
-        /// <summary>Raised with each exception that a callback throws (the frame goes on).</summary>
-        public static event Action<Exception> CallbackException;
 
         public static void RegisterScene(string name, Action builder) => scenes[name] = builder;
 
@@ -45,7 +43,7 @@ namespace UnityEngine
             pendingDestroys.Clear();
             pendingScene = null;
             fixedAccumulator = 0;
-            Time.timeScale = 1f; Time.time = 0; Time.unscaledTime = 0; Time.frameCount = 0;
+            Time.timeScale = 1f;
             Input.Clear();
             Physics2D.Clear();
         }
@@ -109,7 +107,6 @@ namespace UnityEngine
             {
                 Exception inner = e.InnerException ?? e;
                 Console.WriteLine($"[Exception] {b.GetType().Name}.{name} on '{b.gameObject.name}': {inner.GetType().Name}: {inner.Message}\n{inner.StackTrace}");
-                CallbackException?.Invoke(inner);
             }
         }
 
@@ -179,8 +176,6 @@ namespace UnityEngine
         /// LateUpdate, input reset, deferred destroys, then a pending scene load.</summary>
         public static void Step()
         {
-            Time.unscaledTime += FrameStep;
-            Time.frameCount++;
             float scaled = FrameStep * Time.timeScale;
             Each(null);
             fixedAccumulator += scaled;
@@ -188,7 +183,6 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.time += Time.fixedDeltaTime;
                 Each("FixedUpdate");
                 Physics2D.Step();
             }

@@ -27,8 +27,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Engine.Clone(original, null, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Engine.Clone(original, parent, (position, rotation));
 
         /// <summary>Deferred to the end of the frame, as in Unity.</summary>
         public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.pendingDestroys.Add(obj); }
@@ -173,6 +171,5 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -12,16 +12,13 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public bool isKinematic;
-        public float mass = 1f;
-        public float gravityScale;
-        public float angularVelocity;
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             if (isKinematic) return;
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.fixedDeltaTime / mass;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
         }
     }
 
@@ -44,7 +41,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Vector2 Size => size;
     }
 

@@ -18,24 +18,18 @@ namespace UnityEngine
         Material own;
         /// <summary>This renderer's own material, as Unity makes one on first use.</summary>
         public Material material { get => own ??= new Material(); set => own = value; }
-        public int sortingOrder;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class LineRenderer : Renderer
     {
-        public int positionCount;
-        public float startWidth, endWidth;
-        public Color startColor, endColor;
         readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
-        public void SetPosition(int index, Vector3 position) { points[index] = position; if (index >= positionCount) positionCount = index + 1; }
-        public Vector3 GetPosition(int index) => points.TryGetValue(index, out Vector3 p) ? p : Vector3.zero;
+        public void SetPosition(int index, Vector3 position) => points[index] = position;
     }
 
     /// <summary>Orthographic; screen points convert through position, orthographicSize and a fixed screen size.</summary>
@@ -43,7 +37,6 @@ namespace UnityEngine
     {
         public const int ScreenWidth = 1280, ScreenHeight = 720;
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main => Engine.tracked.OfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.activeInHierarchy);
 

@@ -11,10 +11,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime;
         public static float fixedDeltaTime = 0.02f;
-        public static float time;
-        public static float unscaledTime;
-        public static int frameCount;
-        public static float unscaledDeltaTime => Engine.FrameStep;
     }
 
     public enum KeyCode
@@ -56,8 +52,6 @@ namespace UnityEngine
         public static bool GetKeyDown(string name) => GetKeyDown(ParseKey(name));
         public static bool GetKeyUp(string name) => GetKeyUp(ParseKey(name));
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
         /// <summary>Raw -1..1; only the axes that Unity sets up by default are known.</summary>
         public static float GetAxis(string axisName)
@@ -69,7 +63,6 @@ namespace UnityEngine
                 default: throw new ArgumentException("Input Axis " + axisName + " is not setup.");
             }
         }
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         static float Axis(KeyCode a, KeyCode b) => held.Contains(a) || held.Contains(b) ? 1f : 0f;
     }
 
@@ -78,7 +71,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
         public static void LogError(object message) => Console.WriteLine("[Error] " + message);
-        public static void LogException(Exception e) => Console.WriteLine("[Exception] " + e);
     }
 
     public static class Application

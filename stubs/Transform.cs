@@ -32,12 +32,9 @@ namespace UnityEngine
             // Normalised as Unity does when a rotation is applied (a zero quaternion gives identity).
             set => localRotation = parentValue == null ? Unit(value) : Quaternion.Inverse(parentValue.rotation) * Unit(value);
         }
-        static Quaternion Unit(Quaternion q) => Mathf.Abs(Quaternion.Dot(q, q) - 1) < 1e-5f ? q : q.Normalized();
+        static Quaternion Unit(Quaternion q) => System.Math.Abs(Quaternion.Dot(q, q) - 1) < 1e-5f ? q : q.Normalized();
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = FromToRotation(Vector3.up, value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = FromToRotation(Vector3.right, value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
         static Quaternion FromToRotation(Vector3 from, Vector3 to)
@@ -53,7 +50,6 @@ namespace UnityEngine
             Vector3 s = lossyScale, local = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
@@ -98,7 +94,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation, Space relativeTo) =>
             position += relativeTo == Space.World ? translation : rotation * translation;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
 
         public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
         public void Rotate(Vector3 euler, Space relativeTo)
@@ -107,11 +102,8 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
     }
 
     public enum Space { World, Self }

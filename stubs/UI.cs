@@ -12,7 +12,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class Slider : Behaviour
@@ -22,7 +21,6 @@ namespace UnityEngine.UI
         public float value { get => current; set => current = Mathf.Clamp(value, minValue, maxValue); }
     }
 
-    public class Button : Behaviour { }
 }
 
 namespace TMPro
@@ -49,8 +47,5 @@ namespace TMPro
         [SerializeField] int current;
         public int value { get => current; set => current = options.Count == 0 ? 0 : Mathf.Clamp(value, 0, options.Count - 1); }
         public void ClearOptions() { options.Clear(); current = 0; }
-        public void AddOptions(List<string> texts) { foreach (string t in texts) options.Add(new OptionData(t)); }
-        public void AddOptions(List<OptionData> data) => options.AddRange(data);
-        public void RefreshShownValue() { }
     }
 }

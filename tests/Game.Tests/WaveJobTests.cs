@@ -157,12 +157,14 @@ public class WaveJobTests : SceneTest
         Assert.Equal("Hits: " + Spawner.hits, LabelText(shown, "HitsText"));
         Assert.True(playerStats.hp[0] < playerStats.hp[1]);   // the enemies' rounds hit back
         Assert.Equal("HP: " + playerStats.hp[0], LabelText(shown, "HPText"));
-        Assert.Equal(Time.time, float.Parse(LabelText(shown, "TimeText"), CultureInfo.InvariantCulture), 1);
+        float clock = float.Parse(LabelText(shown, "TimeText"), CultureInfo.InvariantCulture);
+        float later = float.Parse(LabelText(Play("frames 50\nshow"), "TimeText"), CultureInfo.InvariantCulture);
+        Assert.Equal(clock + 1, later, 1);   // game seconds
 
         // The next wave counts the kill: kills + waves so far.
         var spawner = GameObject.Find("Spawner").GetComponent<Spawner>();
         int active = EnemyPools.Sum(p => p.activeObjects.Count);
-        int waves = (int)Math.Round((Time.time - spawner.seconds) / 3);
+        int waves = (int)Math.Round((later - spawner.seconds) / 3);
         Play("frames " + (int)Math.Ceiling((3 - spawner.seconds) / 0.02f + 1));
         Assert.Equal(Spawner.hits + waves + 1, spawner.pointBudget);
         Assert.Equal(active + spawner.pointBudget, EnemyPools.Sum(p => p.activeObjects.Count));
