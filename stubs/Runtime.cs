@@ -76,13 +76,13 @@ namespace UnityEngine
     public static class Application
     {
         public static event Action Quitting;
-        /// <summary>PERSISTENT_DATA_PATH, else a folder beside the working directory; created if missing.</summary>
+        /// <summary>PERSISTENT_DATA_PATH, else a folder beside the working directory (../persistent-data); created if missing.</summary>
         public static string persistentDataPath
         {
             get
             {
                 string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
-                if (string.IsNullOrEmpty(path)) path = Path.GetFullPath("persistent-data");
+                if (string.IsNullOrEmpty(path)) path = Path.GetFullPath(Path.Combine("..", "persistent-data"));
                 Directory.CreateDirectory(path);
                 return path;
             }
