@@ -38,13 +38,15 @@ public static class Host
         Engine.Reset();
         ValueChanged.Clear();
         quit = false;
-        Application.Quitting += () => quit = true;
+        Application.Quitting -= OnQuit;
+        Application.Quitting += OnQuit;
         Scenes.Register();
         if (seed != null) UnityEngine.Random.InitState(seed.Value);
         Engine.Load(scene);
     }
 
     public static bool Quit => quit;
+    static void OnQuit() => quit = true;
 
     public static void Frames(int count)
     {

@@ -2,22 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Wave-survival jobs (21-24) on the example's WaveCombatScene.</summary>
 public class WaveJobTests : SceneTest
 {
-    public WaveJobTests()
-    {
-        // The game's statics outlive a scene (as they do in Unity); each test starts as a fresh run would.
-        Spawner.hits = 0;
-        typeof(DebugUI).GetField("playerHits", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
-        foreach (string e in new[] { "PlayerDiedBroadcast", "RequestTeleportBroadcast" })
-            typeof(Common).GetField(e, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
     static GameObject Ship => GameObject.Find("PlayerShip");
     static ObjectPool Pool(string name) => GameObject.Find(name).GetComponent<ObjectPool>();
     static ObjectPool[] EnemyPools => new[] { Pool("BasicPool"), Pool("SwiftPool") };
