@@ -77,15 +77,14 @@ namespace UnityEngine
             unstarted.RemoveAll(b => b.destroyed);
             foreach (List<MonoBehaviour> list in receivers.Values) list.RemoveAll(b => b.destroyed);
         }
-        internal static IEnumerable<GameObject> Live() => objects.Where(o => !o.destroyed && !IsAsset(o)).ToList();
-        internal static bool IsAsset(GameObject go)
+        static bool IsAsset(GameObject go)
         {
             for (Transform t = go.transform; t != null; t = t.parentValue) if (t.gameObject.isAsset) return true;
             return false;
         }
 
-        /// <summary>Every live scene object, active or not (for a host's "show").</summary>
-        public static IReadOnlyList<GameObject> SceneObjects() => Live().ToList();
+        /// <summary>Every live scene object, active or not, in creation order (prefab assets left out).</summary>
+        public static List<GameObject> SceneObjects() => objects.Where(o => !o.destroyed && !IsAsset(o)).ToList();
 
         // ---------- lifecycle ----------
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();

@@ -121,7 +121,7 @@ namespace UnityEngine
         /// <summary>An active object by name, or by path from a root ("A/B").</summary>
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.Live())
+            foreach (GameObject go in Engine.SceneObjects())
             {
                 if (!go.activeInHierarchy) continue;
                 if (name.Contains('/'))
