@@ -19,14 +19,13 @@ public abstract class CampaignInteractThing : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Any trigger sets the flag, not only the player, and leaving clears it even if another
-        // collider is still inside.
-        playerNearby = true;
+        // Only the player's token or ship (the objects with CampaignControls) sets the flag.
+        if (collision.GetComponent<CampaignControls>() != null) {playerNearby = true;}
     }
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        playerNearby = false;
+        if (collision.GetComponent<CampaignControls>() != null) {playerNearby = false;}
     }
 
     public void ScanEntry()

@@ -159,6 +159,9 @@ public class EquipmentSelection : MonoBehaviour
                     primarySupportGearDropdown.value = i;
                 }   
             }
+        }
+        for (byte i = 0; i < auxSupportGearOneDropdown.options.Count; i++)
+        {
             if (gearIn.supportEquip.Count >= 2)
             {
                 if (gearIn.supportEquip[1].equipName == auxSupportGearOneDropdown.options[i].text)
@@ -166,6 +169,9 @@ public class EquipmentSelection : MonoBehaviour
                     auxSupportGearOneDropdown.value = i;
                 }
             }
+        }
+        for (byte i = 0; i < auxSupportGearTwoDropdown.options.Count; i++)
+        {
             if (gearIn.supportEquip.Count >= 3)
             {
                 if (gearIn.supportEquip[2].equipName == auxSupportGearTwoDropdown.options[i].text)

@@ -116,6 +116,7 @@ public class Master : MonoBehaviour
     private void FileGenesis()
     {
         SaveData genesis = new SaveData();
+        NameGenerator.SetNameLists();
         campaignMaster = new CampaignMaster();
         campaignMaster.playerParty.armyRoster = new Roster();
         campaignMaster.CampaignGenesis();

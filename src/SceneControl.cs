@@ -90,6 +90,7 @@ public class SceneControl : MonoBehaviour
         Time.timeScale = 0f;
         SceneFadeEffect();
         Master.staticMaster.dataStream.LoadCampaign();
+        GUIMasterScript.menuState = GUIMasterScript.ActiveGUIElement.RunGame; //the loaded game comes back running
         SceneManager.LoadScene("PlanetMap");
         Time.timeScale = 1f;
     }
@@ -172,10 +173,10 @@ public class SceneControl : MonoBehaviour
                 Master.SetScale(Master.GameScale.Planet);
                 SceneFadeEffect();
                 SolarHandler.ShowHideSolar(false);
-                Common.FireRenderingPlanetFlare(Master.staticMaster.campaignMaster.activePlanet.planetName);
                 BoardControl.staticBoardControl.ToggleActive(true);
                 Master.staticMaster.playerTokenTrue.SetActive(true);
                 Master.staticMaster.campaignMaster.playerParty.hostPlanet = Master.staticMaster.campaignMaster.activePlanet.planetName;
+                Common.FireRenderingPlanetFlare(Master.staticMaster.campaignMaster.activePlanet.planetName);
                 SolarHandler.playerShipTrue.SetActive(false);
 
                 // Each planet has a board region regionSize wide laid out along x, starting at

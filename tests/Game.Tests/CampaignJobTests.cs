@@ -156,10 +156,12 @@ public class CampaignJobTests : SceneTest
     public void SpaceView_ZTogglesAndELandsOnAnotherPlanet()
     {
         Start("PlanetMap", 3);
-        Play("frames 5");
+        Play("frames 1505");
+        Assert.NotEmpty(Armies(" Defense Force"));
         Vector3 home = GameObject.Find("PlayerPlanetObject").transform.position;
         Play("tap Z\nframes 2\ntap Z\nframes 2");
         Assert.Equal(home, GameObject.Find("PlayerPlanetObject").transform.position);
+        Assert.True(GameObject.Find("PlayerPlanetObject").GetComponent<SpriteRenderer>().enabled);
         Play("tap Z\nframes 2");
         Assert.Equal(Master.GameScale.Space, Master.GetScale());
         Assert.False(GameObject.Find("PlayerPlanetObject") != null);
@@ -171,6 +173,7 @@ public class CampaignJobTests : SceneTest
         string shown = Play(Walk(gap.x, "D", "A") + "\n" + Walk(gap.y, "W", "S") + "\nframes 2\ntap E\nframes 2\nshow");
 
         Assert.Equal(Master.GameScale.Planet, Master.GetScale());
+        Assert.DoesNotContain("KeyNotFoundException", Log);
         Assert.Same(target, Campaign.activePlanet);
         Assert.False(ship.activeSelf);
         Assert.True(GameObject.Find("PlayerPlanetObject").activeSelf);
@@ -195,13 +198,13 @@ public class CampaignJobTests : SceneTest
     [Fact]
     public void InGameMenu_PausesSavesMakesNewGamesLoadsAndCloses()
     {
-        Start("PlanetMap", 3);
+        Start("PlanetMap", 1);
         Play("frames 5\nclick GUIMasterScript.MainMenuButton\nframes 2");
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("label SaveLabel: Saved!", Play("click InGameMenu.SaveGameButton\nshow"));
 
         string first = Campaign.activeSystem.systemName;
-        Play("click InGameMenu.NewGameButton\nclick InGameMenu.NewGameButton");
+        Assert.DoesNotContain("Exception", Play("click InGameMenu.NewGameButton\nclick InGameMenu.NewGameButton"));
         string third = Campaign.activeSystem.systemName;
         Assert.Equal(3, Directory.GetFiles(SaveFolder, "*.sol").Length);
         Assert.NotEqual(first, third);
@@ -213,8 +216,9 @@ public class CampaignJobTests : SceneTest
         Play("click GUIMasterScript.MainMenuButton\nframes 2\nclick InGameMenu.LoadGameButton\nframes 3");
         Assert.Equal(third, Campaign.activeSystem.systemName);
         Assert.True(GameObject.Find("Board").transform.Find(Campaign.activePlanet.planetName) != null);
+        Assert.Contains("label TimeCaption: 3x", Play("slider TimeSlider 5\nshow"));
 
-        Play("click GUIMasterScript.MainMenuButton\nclick GUIMasterScript.MainMenuButton\nclick InGameMenu.CloseButton");
+        Play("click GUIMasterScript.MainMenuButton\nclick InGameMenu.CloseButton");
         Assert.True(Host.Quit);
     }
 
@@ -259,5 +263,12 @@ public class CampaignJobTests : SceneTest
 
         Play("dropdown ArmorDropdown 0\nclick EquipmentSelection.ResetButton");
         Assert.Equal(light, armor.value);
+
+        int heavy = armor.options.FindIndex(o => o.text == "Heavy Assault Suit");
+        var aux = GameObject.Find("AuxSupportOneDropdown").GetComponent<TMPro.TMP_Dropdown>();
+        int nanites = aux.options.FindIndex(o => o.text == "Auto-Repair Nanites");
+        Play($"dropdown ArmorDropdown {heavy}\ndropdown AuxSupportOneDropdown {nanites}\nclick EquipmentSelection.ApplyButton");
+        Play("click GUIMasterScript.FormationButton\nclick GUIMasterScript.FormationButton\nframes 2\nclick EquipmentSelection.ApplyButton");
+        Assert.Equal("Auto-Repair Nanites", Campaign.playerCharacter.combatGear.supportEquip[1].equipName);
     }
 }
