@@ -18,6 +18,11 @@ public class DebugUI : MonoBehaviour
     /// </summary>
     private static float playerHits;
 
+    private void Start()
+    {
+        playerHits = 0; //each wave scene starts from no hits
+    }
+
     private void Update()
     {
         gameTime += Time.deltaTime;

@@ -17,8 +17,8 @@ public class Spawner : MonoBehaviour
 
     short timeBudget;
     /// <summary>
-    /// Static so StatBlock can count kills without a reference; it survives a scene reload since
-    /// statics are not reset.
+    /// Static so StatBlock can count kills without a reference; Start sets it back to 0 for each
+    /// new wave scene.
     /// </summary>
     public static short hits;
 
@@ -28,7 +28,13 @@ public class Spawner : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        hits = 0;
         Assign();
+    }
+
+    private void OnDestroy()
+    {
+        Common.RequestTeleportBroadcast -= TeleportHere;
     }
 
     // Update is called once per frame

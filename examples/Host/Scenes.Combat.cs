@@ -167,7 +167,7 @@ public static partial class Scenes
         Art(reticle);
         Camera cam = MakeCamera("Combat Camera", 5f);
         cam.gameObject.SetActive(false);
-        cam.transform.position = new Vector3(12.96f, 2f, -10f);
+        cam.transform.position = new Vector3(12.96f, 2f, -1.5f);
         Add<CameraControl>(cam.gameObject).reticleToken = reticle;
         battle.combatCamera = cam.gameObject;
 

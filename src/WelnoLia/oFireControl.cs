@@ -139,6 +139,7 @@ namespace WelnoLia
 
         public void Reload(MonoControl shooter)
         {
+            hostWeapon = shooter.actor.primaryWeapon; //the weapon in hand
             if(NonfullMagazine() && UnusedRounds())
             {
                 // Rounds move one at a time up to the magazine cap, so 7 of 30 with 100 in reserve

@@ -112,7 +112,15 @@ public class BattleJobTests : SceneTest
         Assert.Equal(30, rifle.magazineRounds);
         Assert.True(rifle.reserveRounds < reserve && rifle.isReloading);
         Play("tap Q");
-        Assert.Equal("Pistol", Actor(hero).primaryWeapon.weaponName);
+        Weapon pistol = Actor(hero).primaryWeapon;
+        Assert.Equal("Pistol", pistol.weaponName);
+        // A pistol round, a rifle round, then R with the pistol in hand reloads the pistol alone.
+        Play("frames 100\ntap Mouse0\ntap Q\nframes 50\ntap Mouse0\ntap Q");
+        Assert.Equal(pistol.magazineCap - 1, pistol.magazineRounds);
+        Assert.Equal(29, rifle.magazineRounds);
+        Play("tap R");
+        Assert.Equal(pistol.magazineCap, pistol.magazineRounds);
+        Assert.Equal(29, rifle.magazineRounds);
         Assert.Equal("CombatScene", Engine.ActiveScene);
     }
 
@@ -140,6 +148,9 @@ public class BattleJobTests : SceneTest
         Assert.Equal(order.y, ai.targetLocation.y, 2);
         Play("frames 50");
         Assert.True(Vector2.Distance(zombie.transform.position, order) < Actor(zombie).primaryWeapon.range * 0.25f);
+        int seen = Log.Length;
+        Play("frames 10");
+        Assert.DoesNotContain("AI character on the move", Log.Substring(seen));
     }
 
     [Fact]

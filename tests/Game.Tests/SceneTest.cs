@@ -30,12 +30,9 @@ public abstract class SceneTest : IDisposable
         DebugCampaignTimer.counter = 0;
         SceneControl.playerEncounter = new Encounter();
         TacticalMode.tacticalPause = false;
-        Spawner.hits = 0;
         typeof(TimeControl).GetField("_sliderSetting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (byte)0);
-        typeof(DebugUI).GetField("playerHits", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
-        // Spawner and WaveMaster subscribe to these and never leave them.
-        foreach (string e in new[] { "PlayerDiedBroadcast", "RequestTeleportBroadcast" })
-            typeof(Common).GetField(e, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // WaveMaster subscribes to it and never leaves it.
+        typeof(Common).GetField("PlayerDiedBroadcast", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     protected void Start(string scene, int seed = 1) => Host.Start(scene, seed);

@@ -177,8 +177,14 @@ public class WaveJobTests : SceneTest
         Assert.Equal(1f, Time.timeScale);
 
         GameObject ship = Ship;
-        for (int i = 0; i < 60 && ship.activeSelf; i++) Play("frames 50");
+        for (int i = 0; i < 600 && ship.activeSelf; i++)   // firing at the nearest on the way
+        {
+            foreach (GameObject e in Enemies().OrderBy(e => Distance(e, ship)).Take(1)) AimAt(e.transform.position);
+            Play("down Mouse0\nframes 5");
+        }
+        Play("up Mouse0");
         Assert.False(ship.activeSelf);
+        Assert.NotEqual(0, Spawner.hits);
         Play("frames 2");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(menu.activeSelf);
@@ -199,7 +205,11 @@ public class WaveJobTests : SceneTest
         Assert.Equal(1f, Time.timeScale);
         Assert.False(ResetMenuPanel.activeSelf);
         Assert.True(WaveMaster.staticWaveMaster.gameActive);
-        Assert.Equal(1f, float.Parse(LabelText(Play("show"), "TimeText"), CultureInfo.InvariantCulture), 1);
+        string shown = Play("show");
+        Assert.Equal(1f, float.Parse(LabelText(shown, "TimeText"), CultureInfo.InvariantCulture), 1);
+        Assert.Equal("Hits: 0", LabelText(shown, "HitsText"));
+        Play("frames 102");
+        Assert.Equal(1, EnemyPools.Sum(p => p.activeObjects.Count));   // 0 kills + 1 wave
 
         Play("tap X");
         Assert.True(Host.Quit);
