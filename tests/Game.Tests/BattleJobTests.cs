@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using WelnoLia;
@@ -13,13 +12,6 @@ public class BattleJobTests : SceneTest
     static string Text(string label) => Get<TMPro.TextMeshProUGUI>(label).text;
     static GameObject[] Troopers => Engine.SceneObjects().Where(o => o.activeInHierarchy && o.GetComponent<AI>() != null).ToArray();
     static GameObject Token => Master.staticMaster.playerTokenTrue;
-
-    /// <summary>The pointer on a world point.</summary>
-    static string Point(Vector3 world)
-    {
-        Vector3 p = Camera.main.WorldToScreenPoint(world);
-        return FormattableString.Invariant($"mouse {p.x} {p.y}");
-    }
 
     /// <summary>The battle on its own: no hostile army, ZombieTesting adds one every 10 s.</summary>
     void Battle()

@@ -37,6 +37,13 @@ public abstract class SceneTest : IDisposable
 
     protected void Start(string scene, int seed = 1) => Host.Start(scene, seed);
 
+    /// <summary>The command that puts the pointer on a world point.</summary>
+    protected static string Point(Vector3 world)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(world);
+        return FormattableString.Invariant($"mouse {p.x} {p.y}");
+    }
+
     /// <summary>Runs the commands, one a line; returns what they printed.</summary>
     protected string Play(string commands)
     {

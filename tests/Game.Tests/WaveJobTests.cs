@@ -25,12 +25,6 @@ public class WaveJobTests : SceneTest
     static string LabelText(string shown, string name) =>
         shown.Split('\n').Select(l => l.TrimEnd('\r')).First(l => l.StartsWith("label " + name + ": ")).Substring(name.Length + 8);
 
-    void AimAt(Vector3 world)
-    {
-        Vector3 s = Camera.main.WorldToScreenPoint(world);
-        Play(string.Format(CultureInfo.InvariantCulture, "mouse {0:F1} {1:F1}", s.x, s.y));
-    }
-
     void NoExceptions() => Assert.DoesNotContain("[Exception]", Log);
 
     // Job 21
@@ -129,7 +123,7 @@ public class WaveJobTests : SceneTest
         ObjectPool pool = stats.originPool.GetComponent<ObjectPool>();
         for (int i = 0; i < 400 && target.activeSelf; i++)
         {
-            AimAt(target.transform.position);
+            Play(Point(target.transform.position));
             Play("down Mouse0\nframes 1");
         }
         Play("up Mouse0");
@@ -179,7 +173,8 @@ public class WaveJobTests : SceneTest
         GameObject ship = Ship;
         for (int i = 0; i < 600 && ship.activeSelf; i++)   // firing at the nearest on the way
         {
-            foreach (GameObject e in Enemies().OrderBy(e => Distance(e, ship)).Take(1)) AimAt(e.transform.position);
+            GameObject nearest = Enemies().OrderBy(e => Distance(e, ship)).FirstOrDefault();
+            if (nearest != null) Play(Point(nearest.transform.position));
             Play("down Mouse0\nframes 5");
         }
         Play("up Mouse0");
