@@ -122,10 +122,8 @@ public class Brain : MonoBehaviour
         currentFirePattern = FirePattern.HoldFire;
       }
     }
-
-    // This range check always assigns a pattern, so its result is the one that stands when the
-    // method returns.
-    if (targetDistance <= myStats.weaponRange)
+    // Other ships fire by range.
+    else if (targetDistance <= myStats.weaponRange)
     {
       currentFirePattern = FirePattern.spraypray;
     }

@@ -78,8 +78,7 @@ public class ObjectPool : MonoBehaviour
 
   private void BuildTo()
   {
-    // Byte counter, so counts above 255 never end the loop.
-    for (byte i = 0; i < buildToCount; i++)
+    for (short i = 0; i < buildToCount; i++)
     {
       readyObjects.Add(Instantiate(baseObject));
     }

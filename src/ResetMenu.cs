@@ -28,7 +28,12 @@ public class ResetMenu : MonoBehaviour
 
     public void Resume()
     {
-        // Order matters: pause flag first, then the menu follows it, then time scale follows it.
+        // Only a paused game resumes. Order matters: pause flag first, then the menu follows it, then
+        // time scale follows it.
+        if (paused == false)
+        {
+            return;
+        }
         TogglePause();
         ToggleMenu();
         PauseResumeTime();

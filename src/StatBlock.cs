@@ -85,7 +85,11 @@ public class StatBlock : MonoBehaviour
 
     private void Recycle()
     {
-        originPool.GetComponent<ObjectPool>().ResetObject(gameObject);
+        // Bodies without a pool, such as the player's ship, are only restored.
+        if (originPool != null)
+        {
+            originPool.GetComponent<ObjectPool>().ResetObject(gameObject);
+        }
 
         // Index 0 is current and index 1 the default; both hp and armour are restored so a pooled
         // body comes back at full strength.

@@ -28,13 +28,16 @@ public class WaveMaster : MonoBehaviour
         else
         {
             // Removes only this component; the GameObject and its other scripts remain, and the
-            // subscription below still runs for the duplicate.
+            // subscription below still runs for the duplicate until OnDestroy releases it.
             Destroy(this);
         }
 
-        // No matching unsubscribe, so this instance stays in the broadcast list after the scene
-        // unloads.
         Common.PlayerDiedBroadcast += PlayerDiedResponse;
+    }
+
+    private void OnDestroy()
+    {
+        Common.PlayerDiedBroadcast -= PlayerDiedResponse;
     }
 
     private void Update()

@@ -31,8 +31,6 @@ public abstract class SceneTest : IDisposable
         SceneControl.playerEncounter = new Encounter();
         TacticalMode.tacticalPause = false;
         typeof(TimeControl).GetField("_sliderSetting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (byte)0);
-        // WaveMaster subscribes to it and never leaves it.
-        typeof(Common).GetField("PlayerDiedBroadcast", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     protected void Start(string scene, int seed = 1) => Host.Start(scene, seed);

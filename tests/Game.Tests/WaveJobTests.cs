@@ -214,10 +214,12 @@ public class WaveJobTests : SceneTest
     // Rules the jobs rest on
 
     [Fact]
-    public void Pool_ActivatesSeveralInOneFrame_BuildingMoreWhenItRunsDry()
+    public void Pool_BuildsPastAByteCount_ActivatesSeveralInOneFrame_BuildingMoreWhenItRunsDry()
     {
         Start("WaveCombatScene");
+        Pool("PlayerRounds").buildToCount = 300;
         Play("frames 1");
+        Assert.Equal(300, Pool("PlayerRounds").readyObjects.Count);
         ObjectPool pool = Pool("BasicPool");
         Assert.Equal(5, pool.readyObjects.Count);
 
@@ -243,6 +245,25 @@ public class WaveJobTests : SceneTest
 
         Vector3 toPlayer = Ship.transform.position - enemy.transform.position;
         Assert.True(Vector3.Dot(enemy.transform.up, toPlayer.normalized) > 0.924f);   // within 22.5 degrees
+        NoExceptions();
+    }
+
+    [Fact]
+    public void JoustingEnemy_HoldsFireUntilItFacesThePlayer()
+    {
+        Start("WaveCombatScene");
+        Play("frames 1");
+        GameObject enemy = Pool("SwiftPool").Activate();
+        ObjectPool rounds = enemy.GetComponentInChildren<ObjectPool>();
+
+        // Within its weapon range, nose away from the player.
+        enemy.transform.SetPositionAndRotation(new Vector3(0, -3, 0), Quaternion.Euler(0, 0, 180));
+        Play("frames 10");
+        Assert.Empty(rounds.activeObjects);
+
+        enemy.transform.SetPositionAndRotation(new Vector3(0, -3, 0), Quaternion.identity);
+        Play("frames 2");
+        Assert.NotEmpty(rounds.activeObjects);
         NoExceptions();
     }
 
