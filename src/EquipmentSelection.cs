@@ -92,8 +92,7 @@ public class EquipmentSelection : MonoBehaviour
         }
 
         // Support gear goes to either the primary slot or both auxiliary slots depending on its
-        // size requirement. Gear needing the secondary size is also added to
-        // permittedActiveSupport.
+        // size requirement.
         foreach (var supportEquip in Indexes.auxSupportGear.Values)
         {
             if (supportEquip.requirement == SupportEquip.SizeRequirement.Primary)
@@ -107,7 +106,7 @@ public class EquipmentSelection : MonoBehaviour
         {
             if (supportEquip.requirement == SupportEquip.SizeRequirement.Secondary)
             {
-                permittedActiveSupport.Add(supportEquip);
+                permittedAuxSupport.Add(supportEquip);
                 TMP_Dropdown.OptionData tempOption = new TMP_Dropdown.OptionData(supportEquip.equipName);
                 // The same OptionData object is shared by both auxiliary dropdowns.
                 auxSupportGearOneDropdown.options.Add(tempOption);

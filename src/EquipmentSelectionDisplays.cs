@@ -57,7 +57,7 @@ public class EquipmentSelectionDisplays : MonoBehaviour
 
     private void OnEnable()
     {
-       Refresh();
+       Assign();
     }
 
     private void Assign()
@@ -75,17 +75,16 @@ public class EquipmentSelectionDisplays : MonoBehaviour
     }
 
     /// <summary>
-    /// Refresh always reads from optionsSet.trooperGear when it is set, overriding whatever
-    /// Reassign stored. Nothing is drawn unless at least one support item exists.
+    /// Refresh draws displayedGear, as Assign or Reassign stored it. Nothing is drawn unless at
+    /// least one support item exists; an auxiliary slot the loadout does not fill is shown empty.
     /// </summary>
     public void Refresh()
     {
         if (optionsSet != null)
         {
-            if (optionsSet.trooperGear != null)
+            if (displayedGear != null)
             {
-                displayedGear = optionsSet.trooperGear;
-                if (optionsSet.trooperGear.supportEquip.Count >= 1)
+                if (displayedGear.supportEquip.Count >= 1)
                 {
                     ResetArmor();
                     ResetPrimaryWeapon();
@@ -95,9 +94,19 @@ public class EquipmentSelectionDisplays : MonoBehaviour
                     {
                         ResetAuxOne();
                     }
+                    else
+                    {
+                        auxEquipOneName.text = "";
+                        auxEquipOneDescription.text = "";
+                    }
                     if (displayedGear.supportEquip.Count >= 3)
                     {
                         ResetAuxTwo();
+                    }
+                    else
+                    {
+                        auxEquipTwoName.text = "";
+                        auxEquipTwoDescription.text = "";
                     }
                 }
             }

@@ -39,7 +39,7 @@ public class LocalRendering : MonoBehaviour
                 rendering = gameObject.GetComponent<Renderer>();
             }
         }
-        else if (rendering == null && gameObject.GetComponentInChildren<Renderer>() != null)
+        if (rendering == null && gameObject.GetComponentInChildren<Renderer>() != null)
         {
             rendering = gameObject.GetComponentInChildren<Renderer>();
         }
@@ -47,7 +47,7 @@ public class LocalRendering : MonoBehaviour
 
     private void CalcRendering(string planetName) //this must be called by the tilemonos that correspond to planets
     {
-        Renderer rendering = gameObject.GetComponent<Renderer>();
+        Renderer rendering = gameObject.GetComponentInChildren<Renderer>();
         if(GetComponent<PartyMono>().campaignParty.hostPlanet == planetName)
         {
             rendering.enabled = true;
@@ -104,7 +104,7 @@ public class LocalRendering : MonoBehaviour
             {
                 flashEffect = false;
                 flashCurrent = 0f;
-                GetComponent<Renderer>().material.color = naturalColor;
+                rendering.material.color = naturalColor;
             }
         }
     }

@@ -260,6 +260,9 @@ public class CampaignJobTests : SceneTest
         Assert.Equal("Light Recon Suit", Campaign.playerCharacter.combatGear.equippedArmor.name);
         Assert.Same(Campaign.playerCharacter.combatGear, Campaign.playerParty.armyRoster.squadsList[0].positions[0].trooperLoadout);
         Assert.Contains("label ArmorName: Light Recon Suit", shown);
+        // The light suit has no auxiliary slots: the heavy suit's auxiliary items are shown no more.
+        Assert.DoesNotContain("label AuxEquipOneName: Extended Ammunition Reserves", shown);
+        Assert.DoesNotContain("label AuxEquipTwoName: Empty Auxilliary Slot", shown);
 
         Play("dropdown ArmorDropdown 0\nclick EquipmentSelection.ResetButton");
         Assert.Equal(light, armor.value);
