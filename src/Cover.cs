@@ -49,7 +49,7 @@ public class Cover : MonoBehaviour
         {
             startColor = new Color(Color.green.r, Color.green.g, Color.green.b, opacity);
         }
-        else if (percentCheck >= 0.51f)
+        else if (percentCheck > 0.5f)
         {
             startColor = Color.green;
             startColor.a = opacity;

@@ -50,9 +50,7 @@ public class EntityMouseOver : MonoBehaviour
         if (hit.collider != null)
         {
           // check that the object hit is the object the script is attached to
-          if (hit.collider.gameObject == gameObject)
-          { mouseOver = true;
-          }
+          mouseOver = hit.collider.gameObject == gameObject;
         }
         else
         {

@@ -25,6 +25,7 @@ public class TroopCommand : MonoBehaviour
         {
             Debug.Log("Sending moveto command");
             mousePosition = Camera.main.ScreenToWorldPoint(mousePosition);
+            mousePosition.z = -1f; // the play plane, where BattleMaster places the hero and troopers
             // With no subscribers, the key press only logs.
             if (MoveToCoordinateBroadcast != null)
             {

@@ -37,11 +37,11 @@ public class WheeledMovement : MonoBehaviour
 
     public void RequestBrake()
     {
-        if (accelerationCurrent < accelerationCap)
+        if (accelerationCurrent > 0)
         {
             accelerationCurrent -= Time.deltaTime * 5;
         }
-        if (accelerationCurrent < accelerationCap * 0.5)
+        if (accelerationCurrent < 0)
         {
             accelerationCurrent += Time.deltaTime * 5;
         }
@@ -99,7 +99,7 @@ public class WheeledMovement : MonoBehaviour
 
     private void Reverse()
     {
-        if (accelerationCurrent < accelerationCap * 0.5)
+        if (accelerationCurrent > -accelerationCap * 0.5)
         {
             accelerationCurrent -= Time.deltaTime * 3;
         }

@@ -31,9 +31,13 @@ namespace WelnoLia
 
         private void OnEnable()
         {
-            // Subscribed on every enable with no matching unsubscribe, so a pooled enemy
-            // re-enabled several times receives each broadcast more than once.
+            // Subscribed on enable and removed on disable, so each enabled enemy hears a broadcast once.
             TroopCommand.MoveToCoordinateBroadcast += DebugMoveOnCommand;
+        }
+
+        private void OnDisable()
+        {
+            TroopCommand.MoveToCoordinateBroadcast -= DebugMoveOnCommand;
         }
 
         private void Update()

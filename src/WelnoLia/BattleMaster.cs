@@ -229,8 +229,8 @@ namespace WelnoLia{
                 //place down the squad
                 offsetX = 1.28f;
                 mapSize = battleField.GetComponent<Battlefield>().mapSize;
-                // Hostiles start at the far edge, mapSize - 2, opposite the hero at y = 2; every
-                // squad uses the same row, so squads overlap.
+                // Hostiles start at the far edge, mapSize - 2, opposite the hero at y = 2; each
+                // further squad stands a row of 1.28 nearer the centre.
                 Vector3 spot = new Vector3(mapSize / 2, mapSize - 2, -1f);
 
                 //iterate through all the positions in the hostile squad
@@ -242,12 +242,15 @@ namespace WelnoLia{
                     if (ii % 2 == 0)
                     {
                         // Both branches give the same x: slot ii sits 1.28 * ii to the right of
-                        // centre, so slot 3 on a 20 map lands at 13.84.
+                        // centre, so slot 3 on a 20 map lands at 13.84. Odd slots stand half a row
+                        // forward of the squad's row.
                         spot.x = mapSize / 2 + offsetX * ii;
+                        spot.y = mapSize - 2 - offsetX * i;
                     }
                     else
                     {
                         spot.x = mapSize / 2 + offsetX * ii;
+                        spot.y = mapSize - 2 - offsetX * i - offsetX / 2;
                     }
 
                     //if not dead, spawn there
@@ -381,14 +384,13 @@ namespace WelnoLia{
             float intoSimilarness = originWeapon.accuracy + originWeapon.currentRecoil;
             Quaternion realFacing = shooter.Control().independentRotate;
 
-            // The spread is added to the raw quaternion z component, not to an angle, so the
-            // scatter is not in degrees; Unity normalises the rotation when it is applied.
-            realFacing.z += UnityEngine.Random.Range(-intoSimilarness, intoSimilarness);
+            // The spread turns the facing by an angle: a spread of s gives up to 2s radians either
+            // way, about what s added to the rotation's z component gives when facing up.
+            realFacing *= Quaternion.Euler(0, 0, UnityEngine.Random.Range(-intoSimilarness, intoSimilarness) * 2 * Mathf.Rad2Deg);
 
             GameObject bullet = Instantiate(staticBattleMaster.bullets[0], shooter.transform.position, realFacing);
             bullet.GetComponent<oUnguided>().shooter = shooter.GetComponent<MonoControl>().actor;
-            // The damage weapon is the shooter's primary weapon, not originWeapon.
-            bullet.GetComponent<oUnguided>().hostWeapon = bullet.GetComponent<oUnguided>().shooter.primaryWeapon;
+            bullet.GetComponent<oUnguided>().hostWeapon = originWeapon;
             // The bullet ignores the shooter's first child collider, so the shooter's sprite must
             // be child 0.
             Physics2D.IgnoreCollision(bullet.GetComponent<Collider2D>(), shooter.gameObject.transform.GetChild(0).gameObject.GetComponent<Collider2D>());
@@ -412,13 +414,13 @@ namespace WelnoLia{
             float intoSimilarness = originWeapon.accuracy + originWeapon.currentRecoil;
             Quaternion realFacing = shooter.Control().independentRotate;
 
-            realFacing.z += UnityEngine.Random.Range(-intoSimilarness, intoSimilarness);
+            realFacing *= Quaternion.Euler(0, 0, UnityEngine.Random.Range(-intoSimilarness, intoSimilarness) * 2 * Mathf.Rad2Deg);
 
             // Grenades use bullets[1]; that prefab needs an Explosion component for it to
             // detonate.
             GameObject bullet = Instantiate(staticBattleMaster.bullets[1], shooter.transform.position, realFacing);
             bullet.GetComponent<oUnguided>().shooter = shooter.GetComponent<MonoControl>().actor;
-            bullet.GetComponent<oUnguided>().hostWeapon = bullet.GetComponent<oUnguided>().shooter.primaryWeapon;
+            bullet.GetComponent<oUnguided>().hostWeapon = originWeapon;
             Physics2D.IgnoreCollision(bullet.GetComponent<Collider2D>(), shooter.gameObject.transform.GetChild(0).gameObject.GetComponent<Collider2D>());
 
             //add ignore between collider
@@ -475,11 +477,9 @@ namespace WelnoLia{
         void SpawnCasing(GameObject shooter)
         {
             Vector3 hammerDropSpawnpoint;
-            hammerDropSpawnpoint = new Vector3();
+            hammerDropSpawnpoint = shooter.gameObject.transform.position;
             hammerDropSpawnpoint.x = shooter.gameObject.transform.position.x + 0.5f;
-            // The casing spawns at the shooter's position; the offset spot built above is never
-            // passed in.
-            GameObject cas = Instantiate(staticBattleMaster.casings[0], shooter.transform.position, shooter.Control().independentRotate);
+            GameObject cas = Instantiate(staticBattleMaster.casings[0], hammerDropSpawnpoint, shooter.Control().independentRotate);
             cas.Activate();
             cas.GetComponent<Rigidbody2D>().AddForce(new Vector3(0,0.01f, 0), ForceMode2D.Impulse);
         }

@@ -12,8 +12,7 @@ namespace WelnoLia
     public class BeamWeapon : MonoBehaviour
     {
         /// <summary>
-        /// Draws the beam; both points are set each time a hit is found, so stale positions remain
-        /// when nothing is hit and the shooter is not the player.
+        /// Draws the beam; both points are set on every shot, to the hit or else to the full range.
         /// </summary>
         public LineRenderer beam;
         private float remainingRange;       //Used to track if the Raycast intercepted a colliding object at less than max range.
@@ -59,11 +58,15 @@ namespace WelnoLia
                 correctedMouse.z = 0;
 
                 beam.SetPosition(0, shooter.transform.position);
-                beam.SetPosition(1, new Vector2(shooter.transform.position.y + originWeapon.range, shooter.transform.position.x));
+                beam.SetPosition(1, (Vector2)shooter.transform.position + ((Vector2)(correctedMouse - shooter.transform.position)).normalized * originWeapon.range);
 
             }
+            else
+            {
+                beam.SetPosition(0, shooter.transform.position);
+                beam.SetPosition(1, shooter.transform.position + shooter.Control().sprite.transform.up * originWeapon.range);
+            }
 
-            // Enabled even when neither branch ran, showing whatever positions were last set.
             beam.enabled = true;
         }
 

@@ -75,10 +75,10 @@ namespace WelnoLia
         {
             Vector3 playerCoordinates = BattleMaster.playerBattleToken.gameObject.transform.position;
             Vector3 reticleCoordinates = reticleToken.gameObject.transform.position;
-            // This is the player-minus-reticle difference, not the average of the two points; for
-            // a player at (4,0) and a reticle at (2,0) it gives (2,0).
-            float midX = playerCoordinates.x - reticleCoordinates.x;
-            float midY = playerCoordinates.y - reticleCoordinates.y;
+            // The average of the two points; for a player at (4,0) and a reticle at (2,0) it gives
+            // (3,0).
+            float midX = (playerCoordinates.x + reticleCoordinates.x) / 2;
+            float midY = (playerCoordinates.y + reticleCoordinates.y) / 2;
             return new Vector3(midX, midY, -1f);
         }
 
@@ -246,7 +246,7 @@ namespace WelnoLia
                     cam.orthographicSize += zoomAMount;
                 }
                 //how zoomed in can be: limited to 1 so you can't go over itself
-                else if (Input.mouseScrollDelta.y >= 1 && cam.orthographicSize > 1)
+                else if (Input.mouseScrollDelta.y > 0 && cam.orthographicSize > 1)
                 {
                     zoomAMount = -1;
                     cam.orthographicSize += zoomAMount;

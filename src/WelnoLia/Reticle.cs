@@ -35,8 +35,7 @@ namespace WelnoLia
         }
 
         /// <summary>
-        /// The flag is flipped but Cursor.visible is only applied in Start, so H has no effect on
-        /// the cursor.
+        /// H flips the flag and shows or hides the cursor by it.
         /// </summary>
         void ToggleMouse()
         {
@@ -51,6 +50,7 @@ namespace WelnoLia
                 {
                     showMouse = true;
                 }
+                Cursor.visible = showMouse;
             }
         }
 

@@ -35,21 +35,21 @@ namespace WelnoLia
             // This is a float ratio, so 15 of 30 gives 0.5. A magazineCap of 0 gives NaN or
             // infinity.
             float ammoRatio = (float)playerToken.Control().actor.primaryWeapon.magazineRounds/(float)playerToken.Control().actor.primaryWeapon.magazineCap;
-            // The branches are checked in order. A value of 0.4 matches yellow first, and ratios
-            // below 0.1 that are above 0 match nothing, so the panel keeps its last color.
+            // The branches are checked in order: full is white, above half gray, above 0.3 yellow,
+            // above 0 red and empty black.
             if(ammoRatio == 1f)
             {
                 panel.color = Color.white;
             }
-            else if(ammoRatio >= 0.51f)
+            else if(ammoRatio > 0.5f)
             {
                 panel.color = Color.gray;
             }
-            else if(ammoRatio >= 0.11f && ammoRatio <= 0.5f)
+            else if(ammoRatio > 0.3f && ammoRatio <= 0.5f)
             {
                 panel.color = Color.yellow;
             }
-            else if(ammoRatio >= 0.1f && ammoRatio <= 0.3f)
+            else if(ammoRatio > 0f && ammoRatio <= 0.3f)
             {
                 panel.color = Color.red;
             }

@@ -70,6 +70,10 @@ namespace WelnoLia
                     hostWeapon.currentRecoil -= (hostWeapon.AimedShots() * Time.deltaTime);
                 }
                 else hostWeapon.currentRecoil -= (hostWeapon.recoilRecoveryRate * Time.deltaTime);
+                if(hostWeapon.currentRecoil < 0)
+                {
+                    hostWeapon.currentRecoil = 0;
+                }
             }
         }
 
@@ -143,8 +147,8 @@ namespace WelnoLia
             if(NonfullMagazine() && UnusedRounds())
             {
                 // Rounds move one at a time up to the magazine cap, so 7 of 30 with 100 in reserve
-                // becomes 30 of 30 with 77 in reserve. Reserve is only checked before the loop.
-                for (short i = hostWeapon.magazineRounds; i < hostWeapon.magazineCap; i++)
+                // becomes 30 of 30 with 77 in reserve; with 10 in reserve it becomes 17 of 30 with 0.
+                for (short i = hostWeapon.magazineRounds; i < hostWeapon.magazineCap && hostWeapon.reserveRounds > 0; i++)
                 {
                     hostWeapon.reserveRounds -= 1;
                     hostWeapon.magazineRounds += 1;

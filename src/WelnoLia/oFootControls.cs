@@ -207,8 +207,8 @@ namespace WelnoLia
                     // carried and nothing usable nearby, so a single g press never does both.
                     if(this.gameObject.Control().interactObject != null && this.gameObject.Control().carriedObject == null)
                     {
-                        // This assumes the interact object has a SupplyBox component.
-                        if(this.gameObject.Control().interactObject.GetComponent<SupplyBox>().mayCarry)
+                        // Only a SupplyBox that may be carried is picked up.
+                        if(this.gameObject.Control().interactObject.GetComponent<SupplyBox>() != null && this.gameObject.Control().interactObject.GetComponent<SupplyBox>().mayCarry)
                         {
                             GrabObject();
                         }

@@ -68,6 +68,8 @@ public class BattleJobTests : SceneTest
             .Select(p => (s.level == 1 ? "Rookie " : s.level == 3 ? "Elite " : "") + "Pirate " + p.positionName));
         Assert.Equal(slots.OrderBy(n => n), Troopers.Select(t => t.name).OrderBy(n => n));
         Assert.All(Troopers, t => Assert.Equal("enemyFaction", Actor(t).factionOwnerName));
+        // The raiders' two squads stand on rows of their own: no two troopers overlap
+        Assert.All(Troopers, a => Assert.DoesNotContain(Troopers, b => b != a && Vector2.Distance(a.transform.position, b.transform.position) < 0.32f));
     }
 
     [Fact]
@@ -96,6 +98,7 @@ public class BattleJobTests : SceneTest
         // Rounds leave where the pointer turns the hero: to his right here
         Play(Point(hero.transform.position + Vector3.right * 3) + "\nframes 2\ndown Mouse0\nframes 1");
         Assert.True(GameObject.Find("Round(Clone)").transform.up.x > 0.95f);
+        Assert.Equal(hero.transform.position.x + 1.5f, Get<CameraControl>("Combat Camera").midpoint.x, 2); // halfway to the pointer
         Play("frames 9\nup Mouse0\ndown Mouse1\nframes 1");
         Assert.True(Actor(hero).aiming);
         Assert.True(rifle.magazineRounds < 30);
@@ -114,6 +117,18 @@ public class BattleJobTests : SceneTest
         Assert.Equal(pistol.magazineCap, pistol.magazineRounds);
         Assert.Equal(29, rifle.magazineRounds);
         Assert.Equal("CombatScene", Engine.ActiveScene);
+    }
+
+    [Fact]
+    public void Job14_FiringTheReserveDry_TheLastReloadMovesOnlyTheRoundsLeft()
+    {
+        Battle();
+        Weapon rifle = Actor(Hero).primaryWeapon;
+        // One round out and R: 179 in reserve, so the last reload finds 29 of the 30 it wants
+        Play("tap Mouse0\ntap R\ndown Mouse0");
+        for (int i = 0; i < 2000 && rifle.reserveRounds > 0; i++) Play("frames 1");
+        Assert.Equal(0, rifle.reserveRounds);
+        Assert.Equal(29, rifle.magazineRounds);
     }
 
     [Fact]
@@ -138,6 +153,7 @@ public class BattleJobTests : SceneTest
         Play(Point(order) + "\ntap N");
         Assert.Equal(order.x, ai.targetLocation.x, 2);
         Assert.Equal(order.y, ai.targetLocation.y, 2);
+        Assert.Equal(Hero.transform.position.z, ai.targetLocation.z);
         Play("frames 50");
         Assert.True(Vector2.Distance(zombie.transform.position, order) < Actor(zombie).primaryWeapon.range * 0.25f);
         int seen = Log.Length;
@@ -231,6 +247,10 @@ public class BattleJobTests : SceneTest
         Assert.True(zombie.transform.Find("Status Bars").gameObject.activeSelf);
         Assert.True(zombie.transform.Find("Info Panel").gameObject.activeSelf);
         Assert.Equal("Assault Rifle", zombie.transform.Find("Info Panel/WeaponLabel").GetComponent<TMPro.TextMeshProUGUI>().text);
+        // Straight from the zombie onto the hero: the zombie's panel goes
+        Play(Point(Hero.transform.position) + "\nframes 1");
+        Assert.False(zombie.transform.Find("Info Panel").gameObject.activeSelf);
+        Play(Point(spot) + "\nframes 1");
 
         Play("tap Space\nframes 1");
         Assert.False(TacticalMode.tacticalPause);
