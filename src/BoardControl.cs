@@ -125,7 +125,7 @@ public class BoardControl : MonoBehaviour
     public void CleanCombat()
     {
         UnityEngine.Debug.Log("Calling prototype clean combat...");
-        string partiesInvolved = SceneControl.playerEncounter.involvedArmies.Values.ToString();
+        string partiesInvolved = string.Join(", ", SceneControl.playerEncounter.involvedArmies.Keys);
         UnityEngine.Debug.Log("Involved parties: " + partiesInvolved);
 
         UnityEngine.Debug.Log("Calculating casualties...");
@@ -277,7 +277,7 @@ public class BoardControl : MonoBehaviour
                 // Perlin output of roughly 0 to 1 is scaled to 0 to 100 and then truncated, for
                 // example 0.637 becomes 63.
                 float levelCover = Mathf.PerlinNoise(xCoordCover, yCoordCover) * 100; // make the output a full ushort happen
-                ushort elevationNoted = (ushort)levelCover;
+                ushort elevationNoted = (ushort)(levelTerrain * 100);
 
                 WorldTile tile = new WorldTile();
                 // Tile addresses are the float steps 0, 0.32, 0.64 and so on, in world units.

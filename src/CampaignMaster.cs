@@ -153,9 +153,9 @@ public class CampaignMaster
                 //generate and populate town(s)
                 short tempRoll = Common.Roll(settlementMin, settlementMax);
                 Debug.Log("Building " + tempRoll + " settlements");
-                // The bound is inclusive, so a roll of n makes n+1 settlements: with min 1 and max
-                // 3 that is 2 to 4 settlements, if Roll is inclusive.
-                for (short roll = 0; roll <= tempRoll; roll++)
+                // A roll of n makes n settlements: with min 1 and max 3 that is 1 or 2, since
+                // Roll's max is exclusive.
+                for (short roll = 0; roll < tempRoll; roll++)
                 {
                     Debug.Log("Building settlement " + roll + " of " + tempRoll);
                     //Condition buildings based on percentages and for now certain enviro conditions:

@@ -183,16 +183,16 @@ using UnityEngine;
                     }
                     else if (missing > masterArmy.reserves)
                     {
-                        // With fewer reserves than needed, only the first replenishedTroopers
-                        // positions in list order are examined. Any inactive ones among them are
-                        // set active.
+                        // With fewer reserves than needed, the first replenishedTroopers inactive
+                        // positions in list order are set active.
                         short replenishedTroopers = Common.FindChangedRate(missing, 1);
                         masterArmy.reserves -= replenishedTroopers;
-                        for (short i = 0; i < replenishedTroopers; i++)
+                        for (short i = 0, restored = 0; i < this.positions.Count && restored < replenishedTroopers; i++)
                         {
                             if (this.positions[i].trooperStatus != SquadPosition.Status.Active)
                             {
                                 this.positions[i].trooperStatus = SquadPosition.Status.Active;
+                                restored++;
                             }
                         }
                     }
@@ -353,16 +353,16 @@ using UnityEngine;
 		public short activeTroops;
 
         /// <summary>
-        /// The needed force count is summed before the squads initialize. At that point squads
-        /// still hold their old troops[1], which is 0 for a fresh squad.
+        /// The needed force count is summed after the squads initialize, so it counts their
+        /// positions.
         /// </summary>
         public void Initialize()
 		{
-			CalcNeededForceCount();
 			for (short i = 0; i < this.squadsList.Count; i++)
 			{
 				this.squadsList[i].Initialize();
 			}
+			CalcNeededForceCount();
 
 		}
 		

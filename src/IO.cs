@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Data.Common;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -55,9 +58,9 @@ public class IO
         if (CampaignExists(word))
         {
             string finalPath = this.path + "debugcharactername" + suffix;
-            BinaryFormatter formed = new BinaryFormatter();
+            BinaryFormatter formed = new BinaryFormatter { Binder = new SaveBinder() };
 
-            FileStream stream = new FileStream(finalPath, FileMode.Open);
+            using FileStream stream = new FileStream(finalPath, FileMode.Open);
             Master.staticMaster.saveFile = (SaveData)formed.Deserialize(stream);
             Master.staticMaster.campaignMaster = Master.staticMaster.saveFile.campaignMaster;
             stream.Close();
@@ -79,9 +82,9 @@ public class IO
         if (SystemExists(systemName))
         {
             string finalPath = this.path + systemName + systemSuffix;
-            BinaryFormatter formed = new BinaryFormatter();
+            BinaryFormatter formed = new BinaryFormatter { Binder = new SaveBinder() };
 
-            FileStream stream = new FileStream(finalPath, FileMode.Open);
+            using FileStream stream = new FileStream(finalPath, FileMode.Open);
             Master.staticMaster.campaignMaster.activeSystem = (SolarSystem)formed.Deserialize(stream);
             stream.Close();
         }
@@ -102,9 +105,9 @@ public class IO
         if (PlanetExists(planetName))
         {
             string finalPath = this.path + planetName + planetSuffix;
-            BinaryFormatter formed = new BinaryFormatter();
+            BinaryFormatter formed = new BinaryFormatter { Binder = new SaveBinder() };
 
-            FileStream stream = new FileStream(finalPath, FileMode.Open);
+            using FileStream stream = new FileStream(finalPath, FileMode.Open);
             Master.staticMaster.campaignMaster.activePlanet = (Planet)formed.Deserialize(stream);
             stream.Close();
         }
@@ -117,5 +120,40 @@ public class IO
             return true;
         }
         else return false;
+    }
+}
+
+/// <summary>
+/// Lets a save file build only the game's own types, the lists and dictionaries that hold them and
+/// the comparer a dictionary keeps, so an edited file cannot make the formatter create anything else.
+/// </summary>
+public class SaveBinder : SerializationBinder
+{
+    public override Type BindToType(string assemblyName, string typeName)
+    {
+        Type type = Type.GetType(typeName + ", " + assemblyName);
+        if (type == null || !Allowed(type))
+        {
+            throw new SerializationException("A save file may not hold the type " + typeName);
+        }
+        return type;
+    }
+
+    private static bool Allowed(Type type)
+    {
+        if (type.IsArray) return Allowed(type.GetElementType());
+        if (type.IsGenericType)
+        {
+            Type open = type.GetGenericTypeDefinition();
+            bool comparer = open.Assembly == typeof(object).Assembly && open.BaseType != null && open.BaseType.IsGenericType
+                && open.BaseType.GetGenericTypeDefinition() == typeof(EqualityComparer<>);
+            if (open != typeof(List<>) && open != typeof(Dictionary<,>) && open != typeof(KeyValuePair<,>) && !comparer) return false;
+            foreach (Type argument in type.GetGenericArguments())
+            {
+                if (!Allowed(argument)) return false;
+            }
+            return true;
+        }
+        return type.Assembly == typeof(SaveData).Assembly || type.IsPrimitive || type == typeof(string);
     }
 }

@@ -81,9 +81,9 @@ public class MapPartyBrain : MonoBehaviour
             // Pillage and Attack both target the player token.
             if (isPillage() || isAttack())  {objectiveObject = Master.staticMaster.playerTokenTrue;}
             if (isEscort())                 {
-                objectiveObject = GameObject.Find(objectiveString); //the settlement is hidden, so no GameObject.Find has a problem.
+                objectiveObject = GameObject.Find(objectiveString); //null while the name is empty or the settlement is inactive; tried again next frame
                 // An escorted settlement is told that this party is its guard.
-                if (objectiveObject.GetComponent<SettlementBrain>() != null) {objectiveObject.GetComponent<SettlementBrain>().guardParty = this.gameObject;}
+                if (objectiveObject != null && objectiveObject.GetComponent<SettlementBrain>() != null) {objectiveObject.GetComponent<SettlementBrain>().guardParty = this.gameObject;}
             }
         }
     }

@@ -40,6 +40,7 @@ public class Master : MonoBehaviour
         else
         {
             Destroy(this);
+            return; //Destroy waits for the end of the frame, so the copy must not load or build a campaign
         }
 
         dataStream = new IO();

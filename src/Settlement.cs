@@ -191,8 +191,9 @@ public class Settlement
         {
             readyMedical = (Hospital)GetBuilding(Facility.FacilityType.CivilianHospital);
         }
-        // If fewer are wounded than the rate, FindChangedRate decides how many move over.
-        short rate = (short)readyMedical.baseProduction;
+        // If fewer are wounded than the rate, FindChangedRate decides how many move over; no more
+        // than the barracks have room for are healed.
+        short rate = Common.FindChangedRate((short)(barracksCap - reserves), (short)readyMedical.baseProduction);
         if (wounded >= rate)
         {
             wounded -= rate;
@@ -200,8 +201,6 @@ public class Settlement
         }
         else
         {
-            // Reserves can exceed the cap here, because the only check was that reserves were
-            // below it before healing.
             short change = Common.FindChangedRate(wounded, rate);
             wounded -= change;
             reserves += change;
@@ -210,8 +209,9 @@ public class Settlement
 
     private void TryRecruit()
     {
-        // Throws if the Recruitment facility is not a CommodityProcessor.
-        short rate = (short)(((CommodityProcessor)GetBuilding(Facility.FacilityType.Recruitment)).baseProduction);
+        // Throws if the Recruitment facility is not a CommodityProcessor. No more than the barracks
+        // have room for are recruited.
+        short rate = Common.FindChangedRate((short)(barracksCap - reserves), (short)(((CommodityProcessor)GetBuilding(Facility.FacilityType.Recruitment)).baseProduction));
         if (unemployed >= rate)
         {
             unemployed -= rate;

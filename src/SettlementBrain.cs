@@ -32,8 +32,8 @@ public class SettlementBrain : MonoBehaviour
 
     void TrySpawnOffensiveArmy()
     {
-        // Only settlements owned by "Pirates" raid. This repeats every turn while reserves are at
-        // least 3, so several raid parties can exist at once.
+        // Only settlements owned by "Pirates" raid. This is tried every turn while reserves are at
+        // least 3, but only one raid party per settlement is out at a time.
         if (assignedSettlement.ownerRef == "Pirates" && assignedSettlement.reserves >= 3)
         {
             List<Squad> newPartySquads = new(PrototypeChooseSquads(assignedSettlement.reserves, 0, CampaignParty.PartyObjective.Pillage));
@@ -133,8 +133,7 @@ public class SettlementBrain : MonoBehaviour
     }
     
     /// <summary>
-    /// Budgets that fall outside every bracket return an empty list. For Pillage that is 4 and 0 to
-    /// 2; for Escort it is 21 to 49 and below 3.
+    /// Budgets that fall outside every bracket return an empty list: below 3 for both purposes.
     /// </summary>
     List<Squad> PrototypeChooseSquads(short troopBudget, byte squadCap, CampaignParty.PartyObjective purpose) //simple picker for prototyping AI
     {
@@ -151,7 +150,7 @@ public class SettlementBrain : MonoBehaviour
             {
                 chosenSquads.Add(Indexes.squadTemplates["Fire Team"].Clone());
             }
-            else if(troopBudget == 3)
+            else if(troopBudget >= 3 && troopBudget < 5)
             {
                 chosenSquads.Add(Indexes.squadTemplates["Recon Team"].Clone());
             }            
@@ -165,7 +164,7 @@ public class SettlementBrain : MonoBehaviour
                     chosenSquads.Add(Indexes.squadTemplates["Task Force"].Clone());
                 }
             }
-            else if (troopBudget >= 10 && troopBudget <= 20)
+            else if (troopBudget >= 10 && troopBudget < 50)
             {
                 chosenSquads.AddMany(Indexes.squadTemplates["Fire Team"].Clone(), Indexes.squadTemplates["Fire Team"].Clone());
             }

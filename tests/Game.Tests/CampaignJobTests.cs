@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +23,8 @@ public class CampaignJobTests : SceneTest
         Assert.Contains("Pirates", Campaign.factionsDict["Great Faction"].subfactions.Keys);
         Assert.All(Campaign.activeSystem.planetsList.Values.SelectMany(p => p.settlements), s => Assert.NotEmpty(s.facilities));
         Assert.NotEmpty(Campaign.activeSystem.planetsList.Values.SelectMany(p => p.settlements));
+        // One to two settlements per subfaction and planet, as rolled.
+        Assert.All(Campaign.activeSystem.planetsList.Values.SelectMany(p => p.settlements.GroupBy(s => s.ownerRef)), g => Assert.InRange(g.Count(), 1, 2));
         Assert.Equal("Your Party", Campaign.playerParty.partyName);
         Assert.NotEmpty(Campaign.playerParty.armyRoster.squadsList[0].positions);
         Assert.NotNull(Campaign.playerCharacter.combatGear.primaryWeapon);
@@ -42,6 +45,32 @@ public class CampaignJobTests : SceneTest
         Assert.Equal(planets, Campaign.activeSystem.planetsList.Keys.ToArray());
         Assert.Equal(squad, Campaign.playerParty.armyRoster.squadsList[0].squadName);
         Assert.Equal(GameObject.Find("PlayerPlanetObject").transform.position.x, Campaign.playerParty.location.x);
+    }
+
+    [Fact]
+    public void LoadCampaign_ASecondMasterLeavesTheRunningCampaign()
+    {
+        Start("PlanetMap", 3);
+        Play("frames 5");
+        CampaignMaster running = Campaign;
+
+        GameObject.Instantiate(GameObject.Find("Master"));
+        Play("frames 5");
+
+        Assert.Same(running, Campaign);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void LoadCampaign_ASaveHoldingOtherTypesIsRefused()
+    {
+        using (FileStream file = File.Create(Path.Combine(SaveFolder, "debugcharactername.cmp")))
+            new BinaryFormatter().Serialize(file, new System.Collections.Generic.List<System.Version> { new System.Version(1, 2) });
+
+        Start("PlanetMap", 3);
+
+        Assert.Contains("SerializationException", Log);
+        Assert.DoesNotContain("InvalidCastException", Log);
     }
 
     [Fact]
@@ -109,6 +138,20 @@ public class CampaignJobTests : SceneTest
         foreach (Settlement pirate in planet.settlements.Where(s => s.ownerRef == "Pirates"))
             Assert.NotNull(GameObject.Find(pirate.settlementName + " Raiders"));
         Assert.All(planet.settlements.Where(s => s.ownerRef != "Pirates"), s => Assert.NotNull(GameObject.Find(s.guardArmyName)));
+        Assert.All(Armies(" Defense Force"), g => Assert.NotEmpty(g.GetComponent<PartyMono>().campaignParty.armyRoster.squadsList));
+    }
+
+    [Fact]
+    public void CampaignClock_APirateTownWithFourReservesRaisesRaiders()
+    {
+        Start("PlanetMap", 3);
+        Play("frames 5");
+        Settlement pirate = Campaign.activeSystem.planetsList.Values.SelectMany(p => p.settlements).First(s => s.ownerRef == "Pirates");
+        pirate.reserves = 3;     // one more is recruited in the turn
+
+        Play("frames 1510");
+
+        Assert.NotEmpty(GameObject.Find(pirate.settlementName + " Raiders").GetComponent<PartyMono>().campaignParty.armyRoster.squadsList);
     }
 
     [Fact]

@@ -82,6 +82,17 @@ public class SquadRulesTests
         Assert.Equal(SquadPosition.Status.Active, squad.positions[0].trooperStatus);
         Assert.Equal(2, ActiveCount(squad));
     }
+
+    [Fact]
+    public void TryReinforce_WithTooFewReserves_RestoresADownedTrooperAfterActiveOnes()
+    {
+        Squad squad = MakeSquad("AADD");
+        CampaignParty party = new CampaignParty { reserves = 1 };
+        Assert.True(squad.TryReinforce(party));
+        Assert.Equal(0, party.reserves);
+        Assert.Equal(SquadPosition.Status.Active, squad.positions[2].trooperStatus);
+        Assert.Equal(3, ActiveCount(squad));
+    }
 }
 
 public class RosterRulesTests
