@@ -72,26 +72,17 @@ public class SquadRulesTests
         if (ok) Assert.Equal(squad.troops[1], squad.troops[0]);
     }
 
-    [Fact]
-    public void TryReinforce_WithTooFewReserves_SpendsOnlyWhatIsLeft()
+    [Theory]
+    [InlineData("DDDA", 0, 2)]
+    [InlineData("AADD", 2, 3)]   // the first downed trooper, after active ones
+    public void TryReinforce_WithTooFewReserves_SpendsOnlyWhatIsLeft(string statuses, int restored, int active)
     {
-        Squad squad = MakeSquad("DDDA");
+        Squad squad = MakeSquad(statuses);
         CampaignParty party = new CampaignParty { reserves = 1 };
         Assert.True(squad.TryReinforce(party));
         Assert.Equal(0, party.reserves);
-        Assert.Equal(SquadPosition.Status.Active, squad.positions[0].trooperStatus);
-        Assert.Equal(2, ActiveCount(squad));
-    }
-
-    [Fact]
-    public void TryReinforce_WithTooFewReserves_RestoresADownedTrooperAfterActiveOnes()
-    {
-        Squad squad = MakeSquad("AADD");
-        CampaignParty party = new CampaignParty { reserves = 1 };
-        Assert.True(squad.TryReinforce(party));
-        Assert.Equal(0, party.reserves);
-        Assert.Equal(SquadPosition.Status.Active, squad.positions[2].trooperStatus);
-        Assert.Equal(3, ActiveCount(squad));
+        Assert.Equal(SquadPosition.Status.Active, squad.positions[restored].trooperStatus);
+        Assert.Equal(active, ActiveCount(squad));
     }
 }
 
