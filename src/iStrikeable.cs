@@ -6,4 +6,3 @@ public interface IStrikeable
     /// </summary>
     bool CompareHostile();
 }
-  //  End of revision  20260424

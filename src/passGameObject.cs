@@ -4,4 +4,3 @@ using UnityEngine;
 /// A broadcast callback that takes a GameObject, such as the one that died.
 /// </summary>
 public delegate void passGameObject(GameObject sendObject);
-  //  End of revision  20260424

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-//  Revised 20260424
 namespace WelnoLia
 {
     public class ContextPromptUI : MonoBehaviour

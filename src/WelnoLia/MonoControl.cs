@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-//   Revised 20260424
 namespace WelnoLia
 {
     /// <summary>
@@ -146,4 +145,3 @@ namespace WelnoLia
         }
     }
 }
-//  End of revision  20260424

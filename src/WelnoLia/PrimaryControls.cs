@@ -1,5 +1,4 @@
 using UnityEngine;
-//  Revised 20240427
 namespace WelnoLia
 {
     public class PrimaryControls : MonoBehaviour
@@ -35,4 +34,3 @@ namespace WelnoLia
         }
     }
 }
-//  End revision 20240306

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 //  This is for unguided fires.
-//  Revised 20250303
 namespace WelnoLia
 {
     /// <summary>
@@ -183,4 +182,3 @@ namespace WelnoLia
 
     }
 }
-//  End revision 20260423

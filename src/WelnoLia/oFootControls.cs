@@ -1,5 +1,4 @@
 using UnityEngine;
-//  Revised 20260425
 namespace WelnoLia
 {
     /// <summary>
