@@ -164,8 +164,8 @@ public class CampaignMaster
                     {
                         //Create the subfaction's settlement from its template
                         Settlement newTown = new Settlement();
-                        Subfaction tempPlace = subfactionsByRef[i];
-                        newTown.ownerRef = tempPlace.subfactionTrueName;
+                        Subfaction owner = subfactionsByRef[i];
+                        newTown.ownerRef = owner.subfactionTrueName;
                         newTown.guardArmyName = "";
                         newTown.settlementName = NameGenerator.GetName(NameGenerator.NameType.settlement);
                         // Both coordinates come from Common.Roll(5, 20), so settlements are not
@@ -189,7 +189,7 @@ public class CampaignMaster
                         targetPlanet.settlements.Add(newTown); // Put it in the planet's list
                         // Keyed by the generated name; a repeated name throws ArgumentException
                         // from Dictionary.Add.
-                        tempPlace
+                        owner
                             .ownedSettlements.Add(newTown.settlementName, newTown); //Adding settlement to the faction
                         Debug.Log($"Created the town " + newTown.settlementName);
                     }

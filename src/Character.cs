@@ -134,10 +134,10 @@ using UnityEngine;
 
         private bool MayReinforce()
         {
-            short test = this.troops[0];
-            short test2 = this.troops[1];
+            short active = this.troops[0];
+            short needed = this.troops[1];
             
-            if (test < test2)
+            if (active < needed)
             {
                 return true;
             }

@@ -217,13 +217,13 @@ public static class Common
   /// </summary>
   public static float ReportDistance(Vector2 pointA, Vector2 pointB)
   {
-    float xDiff = pointA.x;
-    float xDiff2 = pointB.x;
+    float xA = pointA.x;
+    float xB = pointB.x;
 
-    float yDiff = pointA.y;
-    float yDiff2 = pointB.y;
+    float yA = pointA.y;
+    float yB = pointB.y;
 
-    float diff = Mathf.Sqrt((xDiff - xDiff2) * (xDiff - xDiff2) + (yDiff - yDiff2) * (yDiff - yDiff2));
+    float diff = Mathf.Sqrt((xA - xB) * (xA - xB) + (yA - yB) * (yA - yB));
 
     return diff;
   }

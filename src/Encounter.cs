@@ -31,16 +31,16 @@ public class Encounter
     /// </summary>
     public void Muster(GameObject armyIn)
     {
-        CampaignParty armySubband = armyIn.GetComponent<PartyMono>().campaignParty;
+        CampaignParty party = armyIn.GetComponent<PartyMono>().campaignParty;
         Subfaction owner = Master.staticMaster.campaignMaster.factionsDict["Great Faction"]
-            .subfactions[armySubband.factionRef];
+            .subfactions[party.factionRef];
         
         KeyValuePair<string, EncounterOutcome> outcomeSlot = new
             KeyValuePair<string, EncounterOutcome>(armyIn.GetComponent<PartyMono>().campaignParty.partyName, EncounterOutcome.Unresolved);
         postBattle.Add(outcomeSlot.Key, outcomeSlot.Value); 
         
         involvedFactions.CheckAdd(owner.subfactionTrueName, owner);
-        involvedArmies.CheckAdd(armySubband.partyName, armySubband);
+        involvedArmies.CheckAdd(party.partyName, party);
     }
 
     public void SetName()

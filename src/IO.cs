@@ -15,23 +15,23 @@ public class IO
 
     public void Save(ushort slotNumber, SaveData dataIn)
     {
-        string secuturPath = GetSavePath(slotNumber);
+        string securePath = GetSavePath(slotNumber);
         string charName = dataIn.campaignMaster.playerCharacter.name;
         string finalPath = this.path + charName + suffix;
-        BinaryFormatter formed = new BinaryFormatter();
+        BinaryFormatter formatter = new BinaryFormatter();
 
         FileStream stream = new FileStream(finalPath, FileMode.Create);
-        formed.Serialize(stream, dataIn);
+        formatter.Serialize(stream, dataIn);
         stream.Close();
     }
 
     public void SaveSolar(ushort slotNumber, SolarSystem systemIn)
     {
-        string secuturPath = GetSavePath(slotNumber);
+        string securePath = GetSavePath(slotNumber);
         string finalPath = this.path + systemIn.systemName + systemSuffix;
-        BinaryFormatter formed = new BinaryFormatter();
+        BinaryFormatter formatter = new BinaryFormatter();
         FileStream stream = new FileStream(finalPath, FileMode.Create);
-        formed.Serialize(stream, systemIn);
+        formatter.Serialize(stream, systemIn);
         stream.Close();
         Debug.Log("Saving as file: " + finalPath);
     }
@@ -39,10 +39,10 @@ public class IO
     public void SavePlanet(ushort slotNumber, Planet planetIn)
     {
         string finalPath = this.path + planetIn.planetName + planetSuffix;
-        BinaryFormatter formed = new BinaryFormatter();
+        BinaryFormatter formatter = new BinaryFormatter();
 
         FileStream stream = new FileStream(finalPath, FileMode.Create);
-        formed.Serialize(stream, planetIn);
+        formatter.Serialize(stream, planetIn);
         stream.Close();
         Debug.Log("Saving as file: " + finalPath);
     }
@@ -58,10 +58,10 @@ public class IO
         if (CampaignExists(word))
         {
             string finalPath = this.path + "debugcharactername" + suffix;
-            BinaryFormatter formed = new BinaryFormatter { Binder = new SaveBinder() };
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveBinder() };
 
             using FileStream stream = new FileStream(finalPath, FileMode.Open);
-            Master.staticMaster.saveFile = (SaveData)formed.Deserialize(stream);
+            Master.staticMaster.saveFile = (SaveData)formatter.Deserialize(stream);
             Master.staticMaster.campaignMaster = Master.staticMaster.saveFile.campaignMaster;
             stream.Close();
         }
@@ -82,10 +82,10 @@ public class IO
         if (SystemExists(systemName))
         {
             string finalPath = this.path + systemName + systemSuffix;
-            BinaryFormatter formed = new BinaryFormatter { Binder = new SaveBinder() };
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveBinder() };
 
             using FileStream stream = new FileStream(finalPath, FileMode.Open);
-            Master.staticMaster.campaignMaster.activeSystem = (SolarSystem)formed.Deserialize(stream);
+            Master.staticMaster.campaignMaster.activeSystem = (SolarSystem)formatter.Deserialize(stream);
             stream.Close();
         }
     }
@@ -105,10 +105,10 @@ public class IO
         if (PlanetExists(planetName))
         {
             string finalPath = this.path + planetName + planetSuffix;
-            BinaryFormatter formed = new BinaryFormatter { Binder = new SaveBinder() };
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new SaveBinder() };
 
             using FileStream stream = new FileStream(finalPath, FileMode.Open);
-            Master.staticMaster.campaignMaster.activePlanet = (Planet)formed.Deserialize(stream);
+            Master.staticMaster.campaignMaster.activePlanet = (Planet)formatter.Deserialize(stream);
             stream.Close();
         }
     }

@@ -126,12 +126,12 @@ public class MapPartyBrain : MonoBehaviour
         //Rule of thumb: if you want to get the rotation vector, take the arctangent of Gamma, delta it and the angle
 
         //This tells the object to look at a vector (destination), which here is the angle at which the object should move to
-        float promDegPosition = Mathf.Atan2(destination.y, destination.x) * Mathf.Rad2Deg;
+        float angle = Mathf.Atan2(destination.y, destination.x) * Mathf.Rad2Deg;
 
         //rotation correction, in degrees
-        promDegPosition += Rules.rotationAdjust;
+        angle += Rules.rotationAdjust;
         //this gets the rotation, except rotation means the rotation of an object around its local Z axis (measured in degrees)
-        this.gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, promDegPosition));
+        this.gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
         // Movement is along the rotated local up axis, at 0.1 units per second, scaled by
         // deltaTime.
         float translationValue = .1f;

@@ -139,14 +139,14 @@ public class Settlement
     private bool MayRecruit()
     {
         bool gotTroops = false;
-        bool canM = false;
+        bool hasRecruiter = false;
         bool hasRoom = false;
         bool goAhead = false;
 
-        if (HasFacility(Facility.FacilityType.Recruitment)) canM = true;
+        if (HasFacility(Facility.FacilityType.Recruitment)) hasRecruiter = true;
         if (unemployed >= 1) gotTroops = true;
         if (reserves < barracksCap) hasRoom = true;
-        if (gotTroops && canM && hasRoom) goAhead = true;
+        if (gotTroops && hasRecruiter && hasRoom) goAhead = true;
 
         return goAhead;
     }

@@ -73,9 +73,9 @@ namespace WelnoLia
 
         private void TryFire()
         {
-            float aeonsTilItIsIn = actor.primaryWeapon.range;
+            float fireRange = actor.primaryWeapon.range;
 
-            if (mainObjective.hostileFocus != null && Vector3.Distance(gameObject.transform.position, mainObjective.hostileFocus.transform.position) < aeonsTilItIsIn)
+            if (mainObjective.hostileFocus != null && Vector3.Distance(gameObject.transform.position, mainObjective.hostileFocus.transform.position) < fireRange)
             {
                 // Requires an oFireControl on the same object; GetComponent is called every frame
                 // the target is in range.

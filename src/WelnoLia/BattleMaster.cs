@@ -30,7 +30,7 @@ namespace WelnoLia{
         /// Maps each spawned hostile object to its roster slot; keys are added once at spawn, and a
         /// repeated key would throw.
         /// </summary>
-        public Dictionary<GameObject, SquadPosition> trooopers = new Dictionary<GameObject, SquadPosition>();
+        public Dictionary<GameObject, SquadPosition> troopers = new Dictionary<GameObject, SquadPosition>();
 
         //bullets
         public List<GameObject> bullets = new List<GameObject>();
@@ -298,7 +298,7 @@ namespace WelnoLia{
 
                         //add to registry
 
-                        trooopers.Add(soldier, squad.positions[ii]);
+                        troopers.Add(soldier, squad.positions[ii]);
 
                     }
                         Debug.Log($"Squad deployed, experience value is {squad.CalcExperienceWorth()}");
@@ -381,12 +381,12 @@ namespace WelnoLia{
             }
             
 
-            float intoSimilarness = originWeapon.accuracy + originWeapon.currentRecoil;
+            float spread = originWeapon.accuracy + originWeapon.currentRecoil;
             Quaternion realFacing = shooter.Control().independentRotate;
 
             // The spread turns the facing by an angle: a spread of s gives up to 2s radians either
             // way, about what s added to the rotation's z component gives when facing up.
-            realFacing *= Quaternion.Euler(0, 0, UnityEngine.Random.Range(-intoSimilarness, intoSimilarness) * 2 * Mathf.Rad2Deg);
+            realFacing *= Quaternion.Euler(0, 0, UnityEngine.Random.Range(-spread, spread) * 2 * Mathf.Rad2Deg);
 
             GameObject bullet = Instantiate(staticBattleMaster.bullets[0], shooter.transform.position, realFacing);
             bullet.GetComponent<oUnguided>().shooter = shooter.GetComponent<MonoControl>().actor;
@@ -411,10 +411,10 @@ namespace WelnoLia{
         static void BuildGrenade(Weapon originWeapon, GameObject shooter)
         {
             Debug.Log($"Firing a grenade");
-            float intoSimilarness = originWeapon.accuracy + originWeapon.currentRecoil;
+            float spread = originWeapon.accuracy + originWeapon.currentRecoil;
             Quaternion realFacing = shooter.Control().independentRotate;
 
-            realFacing *= Quaternion.Euler(0, 0, UnityEngine.Random.Range(-intoSimilarness, intoSimilarness) * 2 * Mathf.Rad2Deg);
+            realFacing *= Quaternion.Euler(0, 0, UnityEngine.Random.Range(-spread, spread) * 2 * Mathf.Rad2Deg);
 
             // Grenades use bullets[1]; that prefab needs an Explosion component for it to
             // detonate.

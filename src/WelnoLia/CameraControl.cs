@@ -122,8 +122,8 @@ namespace WelnoLia
             //copies over,exactly, HORIZONTAL location of camera
             Vector3 playerCoords = playerToken.transform.position; //copy of player coords
             // z = -1.5 keeps the camera in front of the sprites, which sit at z = -1.
-            Vector3 bruh = new Vector3(playerCoords.x, playerCoords.y, -1.5f);
-            this.gameObject.transform.position = bruh;
+            Vector3 cameraCoords = new Vector3(playerCoords.x, playerCoords.y, -1.5f);
+            this.gameObject.transform.position = cameraCoords;
             cam.transform.rotation = zeroPoint;
         }
 
@@ -237,19 +237,19 @@ namespace WelnoLia
             //scroll wheel
             if (Input.mouseScrollDelta.y != 0)
             {
-                short zoomAMount;
+                short zoomAmount;
                 //how zoomed out can be: limited to 0 up so you can't go under focal length
                 //zoom out limited to 10 to prevent model issues
                 if (Input.mouseScrollDelta.y <= 0 && cam.orthographicSize < 10)
                 {
-                    zoomAMount = 1;
-                    cam.orthographicSize += zoomAMount;
+                    zoomAmount = 1;
+                    cam.orthographicSize += zoomAmount;
                 }
                 //how zoomed in can be: limited to 1 so you can't go over itself
                 else if (Input.mouseScrollDelta.y > 0 && cam.orthographicSize > 1)
                 {
-                    zoomAMount = -1;
-                    cam.orthographicSize += zoomAMount;
+                    zoomAmount = -1;
+                    cam.orthographicSize += zoomAmount;
                 }
             }
         }

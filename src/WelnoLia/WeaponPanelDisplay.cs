@@ -64,11 +64,11 @@ namespace WelnoLia
         
         void ReloadingCheck()
         {
-            string mra = playerToken.Control().actor.primaryWeapon.magazineRounds.ToString();
-            string mrb = playerToken.Control().actor.primaryWeapon.magazineCap.ToString();
+            string magazineRounds = playerToken.Control().actor.primaryWeapon.magazineRounds.ToString();
+            string magazineCap = playerToken.Control().actor.primaryWeapon.magazineCap.ToString();
 
             string mRounds = "[ {0} of {1} ]";
-            mRounds = string.Format(mRounds, mra, mrb);
+            mRounds = string.Format(mRounds, magazineRounds, magazineCap);
             // While reloading, the text colors are not reset to black, so whatever colors
             // ColorStatus set stay in place.
             if(playerToken.Control().actor.primaryWeapon.isReloading)

@@ -249,14 +249,14 @@ namespace WelnoLia
         {
             // Boarding hides and disables the foot body and reparents the foot's parent under the
             // vehicle's primary door, so the whole trooper rides along with the vehicle.
-            GameObject birthToken = footGO;
+            GameObject footToken = footGO;
             GameObject vehicleToken = BattleMaster.playerBattleToken.Control().interactObject;
             // Disabling the collider keeps the hidden body from touching vehicle colliders while
             // it is reparented.
-            birthToken.GetComponent<Collider2D>().enabled = false;
-            birthToken.SetActive(false);
-            birthToken.transform.position = vehicleToken.Control().actor.vehicleStuff.primaryDoor.transform.position;
-            birthToken.gameObject.transform.parent.gameObject.transform.SetParent(vehicleToken.Control().actor.vehicleStuff.primaryDoor.transform);
+            footToken.GetComponent<Collider2D>().enabled = false;
+            footToken.SetActive(false);
+            footToken.transform.position = vehicleToken.Control().actor.vehicleStuff.primaryDoor.transform.position;
+            footToken.gameObject.transform.parent.gameObject.transform.SetParent(vehicleToken.Control().actor.vehicleStuff.primaryDoor.transform);
         }
         void GetOut()
         {
