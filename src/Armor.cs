@@ -95,7 +95,7 @@ public class Armor
     /// </summary>
     public float DamagePercent()
     {
-        return (float) (durability[0] / durability[1]);
+        return durability[0] / durability[1];
     }
 
     public bool Damaged()

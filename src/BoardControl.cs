@@ -327,7 +327,7 @@ public class BoardControl : MonoBehaviour
 
     void BufferedReposition(GameObject thingy, Address serializedPos, ushort inputBuffer)
     {
-        float rasterSpacing = 0.32f; // Distance inbetween rasters of a tile
+        float rasterSpacing = pixelSteps; // Distance inbetween rasters of a tile
         // Example: with a buffer of 1 the separation is 25 * 0.32 = 8, and the whole address is
         // scaled by it.
         float separation = inputBuffer * regionSize * rasterSpacing; // Planet width multiplied by how many tiles intended to be separated

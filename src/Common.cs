@@ -51,9 +51,7 @@ public static class Common
   /// <returns></returns>
   public static Vector2 GetDirectionVector(GameObject origin, GameObject target)
   {
-    Vector2 direction = new Vector2();
-
-    direction = target.transform.position - origin.transform.position;
+    Vector2 direction = target.transform.position - origin.transform.position;
 
     direction.Normalize();
 

@@ -45,7 +45,6 @@ public class DebugUI : MonoBehaviour
 
     private void DisplayTime()
     {
-        displayText = gameTime.ToString();
         // F2 shows two decimals, so 3.14159 seconds reads as 3.14.
         displayText = string.Format("{0:F2}", gameTime);
 

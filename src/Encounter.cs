@@ -35,9 +35,7 @@ public class Encounter
         Subfaction owner = Master.staticMaster.campaignMaster.factionsDict["Great Faction"]
             .subfactions[party.factionRef];
         
-        KeyValuePair<string, EncounterOutcome> outcomeSlot = new
-            KeyValuePair<string, EncounterOutcome>(armyIn.GetComponent<PartyMono>().campaignParty.partyName, EncounterOutcome.Unresolved);
-        postBattle.Add(outcomeSlot.Key, outcomeSlot.Value); 
+        postBattle.Add(party.partyName, EncounterOutcome.Unresolved);
         
         involvedFactions.CheckAdd(owner.subfactionTrueName, owner);
         involvedArmies.CheckAdd(party.partyName, party);

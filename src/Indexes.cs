@@ -548,7 +548,7 @@ public static class Indexes {
         temp.maxCapacity = 10;
         // Housing, Hospital and CommodityProcessor are stored upcast as Facility. Callers need a
         // cast to reach the subtype fields.
-        facilitiesIndex.Add(temp.facilityName, (Facility)temp);
+        facilitiesIndex.Add(temp.facilityName, temp);
 
         temp = new Housing();
         temp.facilityName = "Basic Barracks";
@@ -560,7 +560,7 @@ public static class Indexes {
         temp.downgradesInto = "Destroy";
         temp.buildLimit = -1f;
         temp.maxCapacity = 10;
-        facilitiesIndex.Add(temp.facilityName, (Facility)temp);
+        facilitiesIndex.Add(temp.facilityName, temp);
 
         Hospital hos = new Hospital();
         hos.facilityName = "Basic Military Hospital";
@@ -574,7 +574,7 @@ public static class Indexes {
         hos.production[0] = 1f;
         // The stat boost is indexed by the StatTypes enum value cast to int.
         hos.statBoosts[(int)Source.StatTypes.Combat] = 1;
-        facilitiesIndex.Add(hos.facilityName, (Facility)hos);
+        facilitiesIndex.Add(hos.facilityName, hos);
 
         CommodityProcessor rec = new CommodityProcessor();
         rec.facilityName = "Basic Recruitment Office";
@@ -590,7 +590,7 @@ public static class Indexes {
         rec.commodityIn = "citizen";
         rec.commodityOut = "reserve";
         rec.production[0] = 1f;
-        facilitiesIndex.Add(rec.facilityName, (Facility)rec);
+        facilitiesIndex.Add(rec.facilityName, rec);
 
         Facility fac = new Facility();
         fac.facilityName = "Basic Training Facility";

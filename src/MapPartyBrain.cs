@@ -77,7 +77,6 @@ public class MapPartyBrain : MonoBehaviour
         // The objective is resolved only once. After that it is kept until the object is destroyed
         // and compares equal to null.
         if (objectiveObject == null) {
-            var tempParty = gameObject.GetComponent<PartyMono>();
             // Pillage and Attack both target the player token.
             if (isPillage() || isAttack())  {objectiveObject = Master.staticMaster.playerTokenTrue;}
             if (isEscort())                 {

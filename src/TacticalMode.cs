@@ -15,7 +15,7 @@ public class TacticalMode : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		if ((TacticalMode.staticTactics == null))
+		if (TacticalMode.staticTactics == null)
 		{
 			TacticalMode.staticTactics = this;
 		}

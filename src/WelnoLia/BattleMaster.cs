@@ -201,7 +201,6 @@ namespace WelnoLia{
         void SpawnHostiles()
         {
             Debug.Log($"Collecting data...");
-            Roster temp = new Roster();
             Roster enemy = new Roster();
             Squad squad = new Squad();
             float offsetX;

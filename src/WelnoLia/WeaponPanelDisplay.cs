@@ -67,8 +67,7 @@ namespace WelnoLia
             string magazineRounds = playerToken.Control().actor.primaryWeapon.magazineRounds.ToString();
             string magazineCap = playerToken.Control().actor.primaryWeapon.magazineCap.ToString();
 
-            string mRounds = "[ {0} of {1} ]";
-            mRounds = string.Format(mRounds, magazineRounds, magazineCap);
+            string mRounds = string.Format("[ {0} of {1} ]", magazineRounds, magazineCap);
             // While reloading, the text colors are not reset to black, so whatever colors
             // ColorStatus set stay in place.
             if(playerToken.Control().actor.primaryWeapon.isReloading)

@@ -82,9 +82,9 @@ namespace WelnoLia
                     Vector3 playerPoint = sceneCam.WorldToScreenPoint(this.transform.position);
                     screenPoint.x = screenPoint.x - playerPoint.x;
                     screenPoint.y = screenPoint.y - playerPoint.y;
-                    // Atan2 of the offset gives radians, and 57.29578 converts them to degrees. An
+                    // Atan2 of the offset gives radians, and Mathf.Rad2Deg converts them to degrees. An
                     // offset of (100,100) gives 45 degrees.
-                    angle =  Mathf.Atan2(screenPoint.y, screenPoint.x) * 57.29578f;
+                    angle =  Mathf.Atan2(screenPoint.y, screenPoint.x) * Mathf.Rad2Deg;
                     // Rules.rotationAdjust lines up the sprite's facing with the angle Atan2
                     // measures from the x axis.
                     angle += Rules.rotationAdjust;
